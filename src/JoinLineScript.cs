@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System;
 using Vectrosity;
 using DarkTonic.MasterAudio;
+using AssemblyCSharpfirstpass;
 
 
 /// <summary>
@@ -36,7 +37,7 @@ public class JoinLineScript : MonoBehaviour
 	/// </summary>
 	private List<KeyValuePair<int, Vector3>> linePointRemoved = new List<KeyValuePair<int, Vector3>>();
 	
-	public JoinLineColor.EJoinLineColor eJoinLineColors;
+	public EJoinLineColor eJoinLineColors;
 	public JoinLineColor joinLineColor;
 	
 	private VectorLine myLine;

@@ -2,6 +2,7 @@ using UnityEngine;
 using System.Collections.Generic;
 using System;
 using DarkTonic.MasterAudio;
+using AssemblyCSharpfirstpass;
 
 /// <summary>
 /// Scene singleton that unlocks a colour's movement lines only while every activator point of that
@@ -14,13 +15,13 @@ public class LineActivatorManager : MonoBehaviour {
 	/// <summary>
 	/// Lists of pairs act as multimaps keyed by colour.
 	/// </summary>
-	private List<KeyValuePair<LineActivatorColor.ELineActivatorColor, MovementLineScript>> activableLines;
+	private List<KeyValuePair<ELineActivatorColor, MovementLineScript>> activableLines;
 	
 	// for each activatorLine color, count how many points there are
-	private List<KeyValuePair<LineActivatorColor.ELineActivatorColor, int>> lineActivatorPointsTotal;
+	private List<KeyValuePair<ELineActivatorColor, int>> lineActivatorPointsTotal;
 	
 	// when a point activator has a brick hitting it, the activator sends it here
-	private List<KeyValuePair<LineActivatorColor.ELineActivatorColor, LineActivatorPoint>> activeLineActivatorPoints;
+	private List<KeyValuePair<ELineActivatorColor, LineActivatorPoint>> activeLineActivatorPoints;
 	
 	// Use this for initialization
 	void Awake () {
@@ -28,9 +29,9 @@ public class LineActivatorManager : MonoBehaviour {
 		
 
 		
-		activableLines = new List<KeyValuePair<LineActivatorColor.ELineActivatorColor, MovementLineScript>>();
-		lineActivatorPointsTotal = new List<KeyValuePair<LineActivatorColor.ELineActivatorColor, int>>();
-		activeLineActivatorPoints = new List<KeyValuePair<LineActivatorColor.ELineActivatorColor, LineActivatorPoint>>();
+		activableLines = new List<KeyValuePair<ELineActivatorColor, MovementLineScript>>();
+		lineActivatorPointsTotal = new List<KeyValuePair<ELineActivatorColor, int>>();
+		activeLineActivatorPoints = new List<KeyValuePair<ELineActivatorColor, LineActivatorPoint>>();
 
 		// populating the activableLines
 		MovementLineScript[] movementLines = this.GetComponentsInChildren<MovementLineScript>();
@@ -39,7 +40,7 @@ public class LineActivatorManager : MonoBehaviour {
 		for(int iML = 0; iML < movementLines.Length; iML++) {
 			
 			if(movementLines[iML].isActivableLine) {
-				activableLines.Add(new KeyValuePair<LineActivatorColor.ELineActivatorColor, MovementLineScript>(movementLines[iML].eActivableLineColor, movementLines[iML]));
+				activableLines.Add(new KeyValuePair<ELineActivatorColor, MovementLineScript>(movementLines[iML].eActivableLineColor, movementLines[iML]));
 			}
 		}
 		
@@ -64,9 +65,9 @@ public class LineActivatorManager : MonoBehaviour {
 				if(foundLineColorInTotalList) {
 					int oldQty = lineActivatorPointsTotal[lineColorIndex].Value;
 					lineActivatorPointsTotal.RemoveAt(lineColorIndex);
-					lineActivatorPointsTotal.Add(new KeyValuePair<LineActivatorColor.ELineActivatorColor, int>(linePoints[iLP].eLineActivatorColor, oldQty + 1));
+					lineActivatorPointsTotal.Add(new KeyValuePair<ELineActivatorColor, int>(linePoints[iLP].eLineActivatorColor, oldQty + 1));
 				} else {
-					lineActivatorPointsTotal.Add(new KeyValuePair<LineActivatorColor.ELineActivatorColor, int>(linePoints[iLP].eLineActivatorColor, 1));
+					lineActivatorPointsTotal.Add(new KeyValuePair<ELineActivatorColor, int>(linePoints[iLP].eLineActivatorColor, 1));
 				}
 			}
 		}
@@ -75,7 +76,7 @@ public class LineActivatorManager : MonoBehaviour {
 	
 	public void AddActiveLineActivator(LineActivatorPoint activePoint) {
 		
-		KeyValuePair<LineActivatorColor.ELineActivatorColor, LineActivatorPoint> keyValuePairActivePoint = new KeyValuePair<LineActivatorColor.ELineActivatorColor, LineActivatorPoint>(activePoint.eLineActivatorColor, activePoint);
+		KeyValuePair<ELineActivatorColor, LineActivatorPoint> keyValuePairActivePoint = new KeyValuePair<ELineActivatorColor, LineActivatorPoint>(activePoint.eLineActivatorColor, activePoint);
 		
 		// Repeat activations are ignored. Removing a point that was never added still triggers a
 		// recheck.
@@ -88,14 +89,14 @@ public class LineActivatorManager : MonoBehaviour {
 	
 	public void RemoveActiveLineActivator(LineActivatorPoint activePoint) {
 		
-		KeyValuePair<LineActivatorColor.ELineActivatorColor, LineActivatorPoint> keyValuePairActivePoint = new KeyValuePair<LineActivatorColor.ELineActivatorColor, LineActivatorPoint>(activePoint.eLineActivatorColor, activePoint);
+		KeyValuePair<ELineActivatorColor, LineActivatorPoint> keyValuePairActivePoint = new KeyValuePair<ELineActivatorColor, LineActivatorPoint>(activePoint.eLineActivatorColor, activePoint);
 		
 		activeLineActivatorPoints.Remove(keyValuePairActivePoint);
 		
 		CheckAndChangeLinesState(activePoint.eLineActivatorColor);
 	}
 
-	private void CheckAndChangeLinesState(LineActivatorColor.ELineActivatorColor lineActivatorColorToCheck) {
+	private void CheckAndChangeLinesState(ELineActivatorColor lineActivatorColorToCheck) {
 		
 		int activePointsForTheColorCount = 0;
 		
@@ -126,7 +127,7 @@ public class LineActivatorManager : MonoBehaviour {
 		
 	}
 
-	private void UnlockLines(LineActivatorColor.ELineActivatorColor lineColor) {
+	private void UnlockLines(ELineActivatorColor lineColor) {
 		
 		for(int i = 0; i < activableLines.Count; i++) {
 			
@@ -139,7 +140,7 @@ public class LineActivatorManager : MonoBehaviour {
 		}
 	}
 
-	private void LockLines(LineActivatorColor.ELineActivatorColor lineColor) {
+	private void LockLines(ELineActivatorColor lineColor) {
 
 		for(int i = 0; i < activableLines.Count; i++) {
 			

@@ -1,9 +1,10 @@
 using UnityEngine;
+using AssemblyCSharpfirstpass;
 
 public class LineActivatorPoint : MonoBehaviour {
 
 	
-	public LineActivatorColor.ELineActivatorColor eLineActivatorColor;
+	public ELineActivatorColor eLineActivatorColor;
 	
 	
 	// Use this for initialization

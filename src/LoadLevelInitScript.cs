@@ -101,7 +101,7 @@ public class LoadLevelInitScript : MonoBehaviour {
 
 	}
 
-	public void HideMenu(bool init)
+	public void HideMenu(bool init = false)
 	{
 		//Activate Main Camera again
 		camera2D.GetComponent<Camera>().enabled = false;

@@ -1,0 +1,41 @@
+// Stand-in for the Unity engine: audio sources, the listener and the animator (state only; no sound, no animation).
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public class AudioClip : Object
+	{
+	}
+
+	public class AudioSource : Behaviour
+	{
+		public AudioClip clip;
+		public float volume = 1f;
+		public bool mute;
+		public bool loop;
+		public float time;
+		bool playing;
+
+		public bool isPlaying { get { return playing; } }
+
+		public void Play() { playing = true; }
+		public void Pause() { playing = false; }
+		public void Stop() { playing = false; time = 0f; }
+	}
+
+	public class AudioListener : Behaviour
+	{
+		public static float volume = 1f;
+		public static bool pause;
+	}
+
+	public class Animator : Behaviour
+	{
+		// Replaced on every write, so a memberwise copy keeps its own values.
+		Dictionary<string, bool> bools = new Dictionary<string, bool>();
+
+		public void SetBool(string name, bool value) { bools = new Dictionary<string, bool>(bools) { [name] = value }; }
+
+		public bool GetBool(string name) { bool v; return bools.TryGetValue(name, out v) && v; }
+	}
+}
