@@ -17,7 +17,7 @@ namespace UnityEngine
 		internal static int stage; // 0 outside a frame, 1 FixedUpdate, 2 after physics, 3 Update, 4 coroutines, 5 LateUpdate, 6 end of frame, 7 clean-up
 		static int deferDepth;
 		static readonly List<MonoBehaviour> pendingAwake = new List<MonoBehaviour>();
-		static readonly List<(Object obj, float time)> toDestroy = new List<(Object, float)>();
+		static readonly List<Object> toDestroy = new List<Object>();
 		static readonly List<(int scene, bool additive, AsyncOperation op)> toLoad = new List<(int, bool, AsyncOperation)>();
 		static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
 		static readonly Dictionary<(Type, string), MethodInfo[]> receivers = new Dictionary<(Type, string), MethodInfo[]>();
@@ -162,24 +162,30 @@ namespace UnityEngine
 			if (!go.activeInHierarchy) return;
 			bool received = false;
 			foreach (MonoBehaviour mb in go.Live(typeof(MonoBehaviour)))
-				foreach (MethodInfo m in Receivers(mb.GetType(), name))
-				{
-					ParameterInfo[] ps = m.GetParameters();
-					if (ps.Length == 1 && !(hasArg && (arg == null ? !ps[0].ParameterType.IsValueType : ps[0].ParameterType.IsInstanceOfType(arg)))) continue;
-					received = true;
-					Invoke(m, mb, ps.Length == 1 ? new[] { arg } : null);
-				}
+			{
+				MethodInfo m = Receivers(mb.GetType(), name).FirstOrDefault(r => Fits(r.GetParameters(), arg, hasArg));
+				if (m == null) continue;
+				received = true;
+				Invoke(m, mb, m.GetParameters().Length == 1 ? new[] { arg } : null);
+			}
 			if (!received && options == SendMessageOptions.RequireReceiver)
 				Debug.LogError("SendMessage " + name + " has no receiver!");
 		}
 
+		static bool Fits(ParameterInfo[] ps, object arg, bool hasArg)
+		{
+			if (ps.Length == 0) return true;
+			Type t = ps[0].ParameterType;
+			return hasArg && (arg == null ? !t.IsValueType : t.IsInstanceOfType(arg));
+		}
+
+		// Methods of that name with at most one parameter, the most derived class first.
 		static MethodInfo[] Receivers(Type type, string name)
 		{
 			if (receivers.TryGetValue((type, name), out MethodInfo[] ms)) return ms;
 			var list = new List<MethodInfo>();
-			for (Type t = type; t != null && t != typeof(MonoBehaviour); t = t.BaseType)
-				list.AddRange(t.GetMethods(All).Where(m => m.Name == name && m.GetParameters().Length <= 1
-					&& !list.Any(o => o.GetBaseDefinition() == m.GetBaseDefinition())));
+			for (Type t = type; t != typeof(MonoBehaviour); t = t.BaseType)
+				list.AddRange(t.GetMethods(All).Where(m => m.Name == name && m.GetParameters().Length <= 1));
 			return receivers[(type, name)] = list.ToArray();
 		}
 
@@ -241,21 +247,20 @@ namespace UnityEngine
 		}
 
 		// ---- destroy ----
-		internal static void Destroy(Object obj, float delay)
+		internal static void Destroy(Object obj)
 		{
 			if (obj == null) return;
-			if (delay <= 0) obj.doomed = true;
-			toDestroy.Add((obj, Time.time + delay));
+			obj.doomed = true;
+			toDestroy.Add(obj);
 		}
 
 		static void ProcessDestroys()
 		{
-			while (true)
+			while (toDestroy.Count > 0)
 			{
-				var due = toDestroy.Where(d => d.time <= Time.time).ToArray();
-				if (due.Length == 0) return;
-				toDestroy.RemoveAll(d => d.time <= Time.time);
-				foreach (var d in due) DestroyNow(d.obj);
+				Object[] due = toDestroy.ToArray();
+				toDestroy.Clear();
+				foreach (Object o in due) DestroyNow(o);
 			}
 		}
 
@@ -317,7 +322,7 @@ namespace UnityEngine
 			{
 				foreach (GameObject go in objects.ToArray())
 					if (!go.destroyed && !go.isPrefab && go.transform.parentT == null && !go.dontDestroy) DestroyNow(go);
-				toDestroy.RemoveAll(d => d.obj == null);
+				toDestroy.RemoveAll(o => o == null);
 				Application.loadedLevel = scene.index;
 				Application.loadedLevelName = scene.name;
 			}
@@ -330,7 +335,7 @@ namespace UnityEngine
 		}
 
 		// ---- instantiate ----
-		internal static Object Instantiate(Object original, Vector3? position, Quaternion? rotation, Transform parent)
+		internal static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
 		{
 			if (original == null) throw new ArgumentException("The Object you want to instantiate is null.");
 			GameObject src = original as GameObject ?? ((Component)original).gameObject;
@@ -342,10 +347,8 @@ namespace UnityEngine
 				copy.name = src.name + "(Clone)";
 				foreach (var pair in map.ToArray())
 					if (pair.Key is Component c && !(c is Transform)) CopyFields(c, pair.Value, map, 0);
-				Transform t = copy.transform;
-				if (parent != null) t.SetParent(parent, false);
-				else { t.position = src.transform.position; t.rotation = src.transform.rotation; }
-				if (position != null) { t.position = position.Value; t.rotation = rotation.Value; }
+				copy.transform.position = position;
+				copy.transform.rotation = rotation;
 				foreach (Object o in map.Values) if (o is MonoBehaviour mb) Wake(mb);
 				return original is GameObject ? copy : map[original];
 			}
