@@ -35,11 +35,25 @@ public class BrickLineManager : MonoBehaviour {
 		}
 		MovementLineScript[] movementLines = LineManagerMachine.instance.GetComponentsInChildren<MovementLineScript>();
 		for (int i = 0; i < movementLines.Length; i++) {
-			if (movementLines[i].isActivableLineActive && DistanceToSegment(center.position, movementLines[i].pointA.transform.position, movementLines[i].pointB.transform.position) < onLineTolerance) {
+			if (IsLineOnAt(movementLines[i], center.position) && DistanceToSegment(center.position, movementLines[i].pointA.transform.position, movementLines[i].pointB.transform.position) < onLineTolerance) {
 				linesThroughCenter.Add(movementLines[i]);
 			}
 		}
 		return linesThroughCenter;
+	}
+
+	/// <summary>
+	/// EnableActivableLine grows the moves of the bricks on its points before it sets
+	/// isActivableLineActive, so the line's point under the center tells first.
+	/// </summary>
+	private static bool IsLineOnAt(MovementLineScript movementLine, Vector3 position) {
+		LinePointScript[] linePoints = movementLine.GetComponentsInChildren<LinePointScript>();
+		for (int i = 0; i < linePoints.Length; i++) {
+			if (Vector2.Distance(linePoints[i].transform.position, position) < onLineTolerance) {
+				return linePoints[i].isActivated;
+			}
+		}
+		return movementLine.isActivableLineActive;
 	}
 
 	public void GrowPossibleMoveLines() {
