@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using AssemblyCSharpfirstpass;
 using UnityEngine;
 
@@ -24,7 +25,7 @@ public static class Levels
 		}
 	}
 
-	public static readonly Info[] All = {
+	public static readonly Info[] All = new[] {
 		new Info("Cross", 1, Cross),
 		new Info("Join", 2, Join),
 		new Info("Turn", 3, Turn),
@@ -32,8 +33,24 @@ public static class Levels
 		new Info("Mirror", 5, Mirror),
 		new Info("Teleport", 6, Teleport),
 		new Info("Switch", 7, Switch),
+	}.Concat(Enumerable.Range(8, GameStateManager.LAST_LEVEL - 8).Select(Plain)).Concat(new[] {
 		new Info("Finale", GameStateManager.LAST_LEVEL, Finale),
-	};
+	}).ToArray();
+
+	/// <summary>
+	/// The rest of the game's levels (8 to LAST_LEVEL - 1, so the list is as long as the game's, as
+	/// the slideshow and the playlists by build index expect): "Level N", one move of "Brick" from
+	/// (-4,0) to its target (4,0).
+	/// </summary>
+	static Info Plain(int buildIndex)
+	{
+		string name = "Level " + buildIndex;
+		return new Info(name, buildIndex, level => {
+			level.Line("Line", P(-4, 0), P(4, 0));
+			level.Target(level.Brick("Brick", -4, 0, 2, 2), 4, 0);
+			level.Art(name, false);
+		});
+	}
 
 	public static void Build(Info info)
 	{

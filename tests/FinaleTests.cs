@@ -47,6 +47,22 @@ public class FinaleTests
 		Assert.Equal("Finale", Application.loadedLevelName);
 	}
 
+	[Fact]
+	public void WithEveryLevelCompletedTheSlideshowWrapsAfterTheLast()
+	{
+		FinishFinale();
+		foreach (string level in MadLevel.GetAllLevelNames())
+		{
+			MadLevelProfile.SetCompleted(level, true);
+		}
+
+		Play.Run("click Button Next Level", "frames 200", "click Button Next Level", "frames 30");
+		Play.Run("frames " + (GameStateManager.LAST_LEVEL - 1) * 180);
+		Assert.Equal("Finale_target", Art());
+		Play.Run("frames 180");
+		Assert.Equal("Join_target", Art());
+	}
+
 	static StringWriter FinishFinale()
 	{
 		StringWriter output = Play.Start("Finale");
