@@ -183,7 +183,8 @@ public static class Levels
 	/// <summary>
 	/// Teleporters at (-6,0), (0,4) and (6,0), each the top of a line down to (-6,-6), (0,-2),
 	/// (6,-6). "Brick P" rests on the first, "Brick Q" occupies the third (and is on its target).
-	/// Finished: P teleported to (0,4) and slid down to (0,-2).
+	/// "Brick R" rests on its target, the rotator point (-12,6) of the line x = -12 (6, 0): tapping it
+	/// ends teleporting. Finished: P teleported to (0,4) and slid down to (0,-2).
 	/// </summary>
 	static void Teleport(Level level)
 	{
@@ -197,6 +198,9 @@ public static class Levels
 		level.Target(p, 0, -2);
 		BrickBehaviourScript q = level.Brick("Brick Q", 6, 0, 2, 2);
 		level.Target(q, 6, 0);
+		level.Line("Line Turn", P(-12, 6), P(-12, 0));
+		level.At(-12, 6).isRotator = true;
+		level.Target(level.Brick("Brick R", -12, 6, 2, 2), -12, 6);
 		level.Art("Teleport", false);
 	}
 

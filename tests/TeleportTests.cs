@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Teleport: teleporters at (-6,0), (0,4) and (6,0); "Brick P" rests on the first, "Brick Q" occupies the third.
+/// Teleport: teleporters at (-6,0), (0,4) and (6,0); "Brick P" rests on the first, "Brick Q" occupies the third; "Brick R" rests on a rotator.
 /// </summary>
 public class TeleportTests
 {
@@ -81,5 +81,17 @@ public class TeleportTests
 		Play.Run("tap -6 0");
 		Assert.False(Mode());
 		Play.At(-6, 0, P());
+	}
+
+	[Fact]
+	public void TappingAnotherFeatureEndsTeleporting()
+	{
+		Play.Start("Teleport");
+		Play.Run("tap -6 0");
+
+		Play.Run("tap -12 6");
+
+		Assert.False(Mode());
+		Assert.True(OnTouchDownMy.instance.isRotatorContextMenuVisible);
 	}
 }
