@@ -17,9 +17,9 @@ public static class Commands
 	/// After a tap, a drag, a release, a click or a key at least settleFrames run, then more while a
 	/// brick still slides, turns, scales, mirrors or teleports (at most maxSettleFrames in all).
 	/// </summary>
-	public static int settleFrames = 60;
-	public static int maxSettleFrames = 600;
-	public static int dragSteps = 10;
+	const int settleFrames = 60;
+	const int maxSettleFrames = 600;
+	const int dragSteps = 10;
 
 	public static TextWriter Out = Console.Out;
 
@@ -68,19 +68,16 @@ public static class Commands
 			{
 				case "tap":
 					Down(Point(words, 1));
-					Step(2);
 					Up();
 					break;
 				case "drag":
 					Down(Point(words, 1));
-					Step(2);
 					MoveTo(Point(words, 3));
 					Step(5);
 					Up();
 					break;
 				case "down":
 					Down(Point(words, 1));
-					Step(2);
 					break;
 				case "move":
 					MoveTo(Point(words, 1));
@@ -165,10 +162,14 @@ public static class Commands
 		}
 	}
 
+	/// <summary>
+	/// The button goes down over the world position and is held for two frames.
+	/// </summary>
 	static void Down(Vector3 world)
 	{
 		PointAt(world);
 		Host.SetMouseButton(true);
+		Step(2);
 	}
 
 	/// <summary>
@@ -236,7 +237,6 @@ public static class Commands
 		if (button == null)
 		{
 			Down(go.transform.position);
-			Step(2);
 			Up();
 			return;
 		}

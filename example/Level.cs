@@ -9,11 +9,10 @@ using UnityEngine;
 /// </summary>
 public class Level
 {
-	public Transform lineManager;
-	public Transform lines;
-	public Transform bricks;
-	public Transform targets;
-	public List<LinePointScript> points = new List<LinePointScript>();
+	Transform lines;
+	Transform bricks;
+	Transform targets;
+	List<LinePointScript> points = new List<LinePointScript>();
 
 	public Level(string name)
 	{
@@ -24,8 +23,7 @@ public class Level
 		manager.AddComponent<LineManagerMachine>();
 		manager.AddComponent<BrickTeleportManager>();
 		manager.AddComponent<LineActivatorManager>();
-		lineManager = manager.transform;
-		lines = Make.Obj("Lines", lineManager).transform;
+		lines = Make.Obj("Lines", manager.transform).transform;
 		lines.gameObject.AddComponent<LineEditorDrawerContainer>();
 		bricks = Make.Obj("Bricks", null).transform;
 		targets = Make.Obj("Target Lines", null).transform;
@@ -55,12 +53,11 @@ public class Level
 	/// <summary>
 	/// A line that is off until every activator point of its colour holds a brick of that colour.
 	/// </summary>
-	public MovementLineScript ActivableLine(string name, ELineActivatorColor color, params Vector2[] linePoints)
+	public void ActivableLine(string name, ELineActivatorColor color, params Vector2[] linePoints)
 	{
 		MovementLineScript line = Line(name, linePoints);
 		line.isActivableLine = true;
 		line.eActivableLineColor = color;
-		return line;
 	}
 
 	LinePointScript Point(Transform line, Vector2 position)
@@ -100,18 +97,12 @@ public class Level
 	public BrickBehaviourScript Brick(string name, float x, float y, float width, float height, float centerX = 0, float centerY = 0)
 	{
 		ColorConfigThemeElement theme = Theme.Get().colorConfig;
-		GameObject go = Make.Tagged(Make.Obj(name, bricks, x, y), BrickBehaviourScript.TAG, BrickBehaviourScript.LAYER_NAME);
+		GameObject go = Make.Obj(name, bricks, x, y);
 		Make.Sprite(go, Make.Shared("brick_notset", width, height), theme.brickIdleSprite);
-		go.AddComponent<Rigidbody2D>().isKinematic = true;
 		Make.Box(go, width, height);
-		BrickBehaviourScript brick = go.AddComponent<BrickBehaviourScript>();
+		BrickBehaviourScript brick = Prefabs.Brick(go);
 		brick.brickSetSpritePrefab = Prefabs.brickSetSprite;
-		go.AddComponent<BrickLineManager>().selectedLineHighlightTexture = theme.selectedLineTexture;
-		go.AddComponent<BrickRotator>();
-		go.AddComponent<BrickScaler>();
-		go.AddComponent<BrickMirror>();
-		go.AddComponent<BrickFeatureManager>();
-		Prefabs.Outline(go.transform);
+		go.GetComponent<BrickLineManager>().selectedLineHighlightTexture = theme.selectedLineTexture;
 		GameObject center = Make.Tagged(Make.Obj("BrickCenter", go.transform, centerX, centerY), BrickCenterScript.TAG, BrickBehaviourScript.LAYER_NAME);
 		Make.Sprite(center, Make.Shared("brick_center", 0.4f, 0.4f), theme.brickCenterActive);
 		Make.Circle(center, 0.1f);
@@ -123,7 +114,7 @@ public class Level
 	/// The brick's goal pose: position, rotation (euler degrees) and scale; its outline sprite is
 	/// one of the target lines.
 	/// </summary>
-	public Transform Target(BrickBehaviourScript brick, float x, float y, Vector3 eulerAngles, float scale = 1)
+	public void Target(BrickBehaviourScript brick, float x, float y, Vector3 eulerAngles, float scale = 1)
 	{
 		GameObject go = Make.Obj("Target " + brick.name, targets, x, y);
 		go.transform.eulerAngles = eulerAngles;
@@ -131,30 +122,27 @@ public class Level
 		Sprite sprite = brick.GetComponent<SpriteRenderer>().sprite;
 		Make.Sprite(go, sprite, Theme.Get().colorConfig.brckTargetSpriteIdle);
 		brick.target = go.transform;
-		return go.transform;
 	}
 
-	public Transform Target(BrickBehaviourScript brick, float x, float y)
+	public void Target(BrickBehaviourScript brick, float x, float y)
 	{
-		return Target(brick, x, y, Vector3.zero);
+		Target(brick, x, y, Vector3.zero);
 	}
 
 	/// <summary>
 	/// A join line of the colour through join points at the given positions (from the brick's
 	/// middle); bricks join where their points of one colour meet.
 	/// </summary>
-	public JoinLineScript JoinLine(BrickBehaviourScript brick, EJoinLineColor color, params Vector2[] joinPoints)
+	public void JoinLine(BrickBehaviourScript brick, EJoinLineColor color, params Vector2[] joinPoints)
 	{
 		GameObject go = Make.Obj("JoinLine", brick.transform);
-		JoinLineScript joinLine = go.AddComponent<JoinLineScript>();
-		joinLine.eJoinLineColors = color;
+		go.AddComponent<JoinLineScript>().eJoinLineColors = color;
 		foreach (Vector2 p in joinPoints)
 		{
 			GameObject point = Make.Tagged(Make.Obj("JoinPoint", go.transform, p.x, p.y), "JoinPoint", Scenes.JOIN_POINTS_LAYER);
 			Make.Circle(point, 0.2f);
 			point.AddComponent<JoinPointScript>().brickGroupParentPrefab = Prefabs.brickGroupParent;
 		}
-		return joinLine;
 	}
 
 	/// <summary>
@@ -190,7 +178,7 @@ public class Level
 	/// <summary>
 	/// A sprite that moves from (x, y) to (targetX, targetY) when the level is finished.
 	/// </summary>
-	public BorderSpriteScript Border(Transform parent, string name, float x, float y, float targetX, float targetY, bool fadeIn)
+	public void Border(Transform parent, string name, float x, float y, float targetX, float targetY, bool fadeIn)
 	{
 		GameObject go = Make.Obj(name, parent, x, y);
 		Make.Sprite(go, Make.Shared("border", 1, 11.25f), Theme.Get().colorConfig.titleText);
@@ -198,6 +186,5 @@ public class Level
 		border.targetPositionX = targetX;
 		border.targetPositionY = targetY;
 		border.fadeIn = fadeIn;
-		return border;
 	}
 }

@@ -41,20 +41,18 @@ public static class Make
 		return renderer;
 	}
 
-	public static CircleCollider2D Circle(GameObject go, float radius, bool trigger = true)
+	public static void Circle(GameObject go, float radius)
 	{
 		CircleCollider2D collider = go.AddComponent<CircleCollider2D>();
 		collider.radius = radius;
-		collider.isTrigger = trigger;
-		return collider;
+		collider.isTrigger = true;
 	}
 
-	public static BoxCollider2D Box(GameObject go, float width, float height, bool trigger = true)
+	public static void Box(GameObject go, float width, float height, bool trigger = true)
 	{
 		BoxCollider2D collider = go.AddComponent<BoxCollider2D>();
 		collider.size = new Vector2(width, height);
 		collider.isTrigger = trigger;
-		return collider;
 	}
 
 	/// <summary>

@@ -14,7 +14,6 @@ public static class Prefabs
 	public static Transform mirror;
 	public static Transform lineActivator;
 	public static Transform pointToStopMarker;
-	public static Transform rotatorContextMenu;
 	public static Transform brickSetSprite;
 	public static Transform brickGroupParent;
 
@@ -26,37 +25,23 @@ public static class Prefabs
 		linePoint = Make.Prefab("LinePointSprite").transform;
 		Make.Sprite(linePoint.gameObject, Make.Shared("line_point", 0.5f, 0.5f), white);
 
-		rotatorContextMenu = RotatorContextMenu();
-
 		// BrickRotator and BrickScaler find the feature child by these names.
-		GameObject rotatorGO = Make.Prefab("RotatorGO");
-		Make.Sprite(rotatorGO, Make.Shared("rotator", 1, 1), white);
-		rotatorGO.AddComponent<RotatorPointScript>().rotatorContextMenuPrefab = rotatorContextMenu;
-		rotator = rotatorGO.transform;
+		RotatorPointScript rotatorPoint = Feature<RotatorPointScript>("RotatorGO", "rotator");
+		rotatorPoint.rotatorContextMenuPrefab = RotatorContextMenu();
+		rotator = rotatorPoint.transform;
 
-		GameObject scalerGO = Make.Prefab("ScalerGO");
-		Make.Sprite(scalerGO, Make.Shared("scaler_shrink", 1, 1), white);
-		ScalerPointScript scalerPoint = scalerGO.AddComponent<ScalerPointScript>();
+		ScalerPointScript scalerPoint = Feature<ScalerPointScript>("ScalerGO", "scaler_shrink");
 		scalerPoint.growSprite = Make.Shared("scaler_grow", 1, 1);
 		scalerPoint.shrinkSprite = Make.Shared("scaler_shrink", 1, 1);
-		scaler = scalerGO.transform;
+		scaler = scalerPoint.transform;
 
 		// OnTouchDownMy looks for teleport targets on this collider's layer.
-		GameObject teleportGO = Make.Tagged(Make.Prefab("TeleportGO"), null, TeleportPointScript.LAYER_NAME);
-		Make.Sprite(teleportGO, Make.Shared("teleporter", 1, 1), white);
-		Make.Circle(teleportGO, 1f);
-		teleportGO.AddComponent<TeleportPointScript>();
-		teleporter = teleportGO.transform;
+		teleporter = Feature<TeleportPointScript>("TeleportGO", "teleporter").transform;
+		Make.Tagged(teleporter.gameObject, null, TeleportPointScript.LAYER_NAME);
+		Make.Circle(teleporter.gameObject, 1f);
 
-		GameObject mirrorGO = Make.Prefab("MirrorGO");
-		Make.Sprite(mirrorGO, Make.Shared("mirror", 1, 1), white);
-		mirrorGO.AddComponent<MirrorPointScript>();
-		mirror = mirrorGO.transform;
-
-		GameObject activatorGO = Make.Prefab("LineActivatorGO");
-		Make.Sprite(activatorGO, Make.Shared("line_activator", 1, 1), white);
-		activatorGO.AddComponent<LineActivatorPoint>();
-		lineActivator = activatorGO.transform;
+		mirror = Feature<MirrorPointScript>("MirrorGO", "mirror").transform;
+		lineActivator = Feature<LineActivatorPoint>("LineActivatorGO", "line_activator").transform;
 
 		GameObject marker = Make.Tagged(Make.Prefab("PointToStopMarker"), PointToStopMarkerAnimationScript.TAG, null);
 		Make.Sprite(marker, Make.Shared("point_to_stop", 0.5f, 0.5f), white);
@@ -69,6 +54,16 @@ public static class Prefabs
 		brickSetSprite = setSprite.transform;
 
 		brickGroupParent = GroupParent();
+	}
+
+	/// <summary>
+	/// A feature point prefab: its sprite and its script.
+	/// </summary>
+	static T Feature<T>(string name, string sprite) where T : Component
+	{
+		GameObject go = Make.Prefab(name);
+		Make.Sprite(go, Make.Shared(sprite, 1, 1), Color.white);
+		return go.AddComponent<T>();
 	}
 
 	/// <summary>
@@ -103,26 +98,29 @@ public static class Prefabs
 	/// </summary>
 	static Transform GroupParent()
 	{
-		GameObject group = Make.Tagged(Make.Prefab("BrickGroupParent"), BrickBehaviourScript.TAG, BrickBehaviourScript.LAYER_NAME);
-		group.AddComponent<Rigidbody2D>().isKinematic = true;
-		group.AddComponent<BrickBehaviourScript>().isGroupParentScript = true;
+		GameObject group = Make.Prefab("BrickGroupParent");
+		Brick(group).isGroupParentScript = true;
 		group.AddComponent<BrickGroupParent>();
-		group.AddComponent<BrickLineManager>();
-		group.AddComponent<BrickRotator>();
-		group.AddComponent<BrickScaler>();
-		group.AddComponent<BrickMirror>();
-		group.AddComponent<BrickFeatureManager>();
-		Outline(group.transform);
 		return group.transform;
 	}
 
 	/// <summary>
-	/// The touch outline of a brick or group (OutlineCreator sizes its box).
+	/// What a brick and a group parent share: tag "Brick" on the bricks layer, a kinematic body, the
+	/// brick scripts and the touch outline (OutlineCreator sizes its box).
 	/// </summary>
-	public static void Outline(Transform brick)
+	public static BrickBehaviourScript Brick(GameObject go)
 	{
-		GameObject outline = Make.Tagged(Make.Obj("Outline", brick), OutlineCreator.TAG, OutlineCreator.LAYER_NAME);
+		Make.Tagged(go, BrickBehaviourScript.TAG, BrickBehaviourScript.LAYER_NAME);
+		go.AddComponent<Rigidbody2D>().isKinematic = true;
+		BrickBehaviourScript brick = go.AddComponent<BrickBehaviourScript>();
+		go.AddComponent<BrickLineManager>();
+		go.AddComponent<BrickRotator>();
+		go.AddComponent<BrickScaler>();
+		go.AddComponent<BrickMirror>();
+		go.AddComponent<BrickFeatureManager>();
+		GameObject outline = Make.Tagged(Make.Obj("Outline", go.transform), OutlineCreator.TAG, OutlineCreator.LAYER_NAME);
 		Make.Box(outline, 1, 1);
 		outline.AddComponent<OutlineCreator>();
+		return brick;
 	}
 }

@@ -9,7 +9,7 @@ using UnityEngine.UI;
 
 /// <summary>
 /// The scenes the engine's scene files would hold, built from code with blank placeholder art:
-/// "Bootstrap" (index 0), the levels (1..7 and the last level at GameStateManager.LAST_LEVEL), the
+/// "Bootstrap" (index 0), the levels (1 to GameStateManager.LAST_LEVEL), the
 /// menu root "InitRoot" (LAST_LEVEL + 1, loaded additively by BootstrapScript), "LevelLoad" and
 /// "Game Finished".
 /// </summary>
@@ -23,7 +23,7 @@ public static class Scenes
 	/// <summary>
 	/// The fade speed of the Bootstrap scene's fader (not 1: BootstrapScript's start sequence).
 	/// </summary>
-	public static float bootstrapFadeRatio = 2f;
+	const float bootstrapFadeRatio = 2f;
 
 	/// <summary>
 	/// Scene names in the order the engine loaded them since the last call of TakeLoaded.
@@ -72,10 +72,10 @@ public static class Scenes
 
 	/// <summary>
 	/// The project's layer collision matrix: touch outlines, teleporters and rotator buttons are only
-	/// probed by the pointer and touch nothing; join points touch only join points (a brick's join
-	/// points must not count as that brick hitting its neighbour).
+	/// probed by the pointer and touch nothing; join points touch neither bricks nor line points (a
+	/// brick's join points must not count as that brick hitting its neighbour).
 	/// </summary>
-	public static void LayerCollisions()
+	static void LayerCollisions()
 	{
 		string[] probed = { OutlineCreator.LAYER_NAME, TeleportPointScript.LAYER_NAME, RotatorLeftRightScript.LAYER_NAME };
 		foreach (string name in probed)
@@ -110,7 +110,7 @@ public static class Scenes
 	{
 		ColorConfig();
 		GameObject music = Make.Obj("Music", null);
-		music.AddComponent<AudioSource>().loop = true;
+		music.AddComponent<AudioSource>();
 		music.AddComponent<MusicSingletonMy>();
 		music.AddComponent<PlaylistController>();
 		Make.Obj("Line Config", null).AddComponent<LineConfigScript>();
@@ -128,29 +128,44 @@ public static class Scenes
 	/// the background camera, "UI Game Object" with its buttons and fader, GameStateManager and
 	/// GlobalFeatureManager. Call after ColorConfig.
 	/// </summary>
-	public static UIScript Frame(string levelName, float fadeRatio)
+	public static void Frame(string levelName, float fadeRatio)
 	{
-		MainCamera(levelName);
+		LevelCamera(levelName);
 		BackgroundCamera();
-		UIScript ui = UI(fadeRatio);
+		UI(fadeRatio);
 		Make.Obj("Game State Manager", null).AddComponent<GameStateManager>();
 		Make.Obj("Global Feature Manager", null).AddComponent<GlobalFeatureManager>();
-		return ui;
 	}
 
 	/// <summary>
-	/// "Main Camera" (tag MainCamera), orthographic size 10 at z -10, with the level's name, the
-	/// zoom, shake and art-ratio scripts and the finish gradient.
+	/// A camera at z -10, orthographic size 10.
 	/// </summary>
-	public static Camera MainCamera(string levelName)
+	static Camera NewCamera(string name, Transform parent)
+	{
+		Camera camera = Make.Obj(name, parent, 0, 0, -10).AddComponent<Camera>();
+		camera.orthographicSize = 10;
+		return camera;
+	}
+
+	/// <summary>
+	/// "Main Camera" (tag MainCamera) on the theme's background.
+	/// </summary>
+	static GameObject MainCamera()
+	{
+		Camera camera = NewCamera("Main Camera", null);
+		camera.tag = "MainCamera";
+		camera.backgroundColor = Theme.Get().colorConfig.background;
+		return camera.gameObject;
+	}
+
+	/// <summary>
+	/// The main camera with the level's name, the zoom, shake and art-ratio scripts and the finish
+	/// gradient.
+	/// </summary>
+	static void LevelCamera(string levelName)
 	{
 		ColorConfigThemeElement theme = Theme.Get().colorConfig;
-		GameObject go = Make.Obj("Main Camera", null, 0, 0, -10);
-		go.tag = "MainCamera";
-		Camera camera = go.AddComponent<Camera>();
-		camera.orthographic = true;
-		camera.orthographicSize = 10;
-		camera.backgroundColor = theme.background;
+		GameObject go = MainCamera();
 		go.AddComponent<AudioListener>();
 		go.AddComponent<LevelNameScript>().levelName = levelName;
 		go.AddComponent<CameraFaderScript>();
@@ -163,7 +178,6 @@ public static class Scenes
 		finish.gradientTop = Make.Sprite(top, Make.Shared("gradient", 36, 10), theme.gradientTop);
 		GameObject bottom = Make.Obj("Gradient Bottom", gradient.transform, 0, -5);
 		finish.gradientBottom = Make.Sprite(bottom, Make.Shared("gradient", 36, 10), theme.gradientBottom);
-		return camera;
 	}
 
 	/// <summary>
@@ -172,10 +186,8 @@ public static class Scenes
 	/// </summary>
 	static void BackgroundCamera()
 	{
-		GameObject go = Make.Obj("Background Camera", null, 0, 0, -10);
-		Camera camera = go.AddComponent<Camera>();
-		camera.orthographicSize = 10;
-		GameObject background = Make.Obj("UI Background", go.transform, 0, 0, 1);
+		Transform camera = NewCamera("Background Camera", null).transform;
+		GameObject background = Make.Obj("UI Background", camera, 0, 0, 1);
 		background.transform.localScale = new Vector3(40, 24, 1);
 		Make.Sprite(background, null, Color.white);
 		background.AddComponent<UIBackgroundColorScript>();
@@ -185,7 +197,7 @@ public static class Scenes
 	/// "UI Game Object": the buttons (onClick wired to the UIScript methods, as the scene wires
 	/// them), the title, the next-level button, the gallery arrows and the level fader.
 	/// </summary>
-	static UIScript UI(float fadeRatio)
+	static void UI(float fadeRatio)
 	{
 		ColorConfigThemeElement theme = Theme.Get().colorConfig;
 		GameObject go = Make.Obj("UI Game Object", null);
@@ -223,7 +235,6 @@ public static class Scenes
 		Make.Obj("LevelText", fader.transform, 960, 500).AddComponent<Text>().color = Make.Transparent(theme.titleText);
 		fader.AddComponent<LevelFaderCanvasGroupFader>().bootStrapFadeInRatio = fadeRatio;
 		ui.levelFaderCanvasGroup = fader;
-		return ui;
 	}
 
 	/// <summary>
@@ -252,10 +263,7 @@ public static class Scenes
 	{
 		GameObject initRoot = Make.Obj("InitRoot", null);
 		initRoot.AddComponent<LoadLevelInitScript>();
-		GameObject camera2D = Make.Obj("Camera 2D", initRoot.transform, 0, 0, -10);
-		Camera camera = camera2D.AddComponent<Camera>();
-		camera.orthographicSize = 10;
-		camera2D.AddComponent<MenuCameraColorScript>();
+		NewCamera("Camera 2D", initRoot.transform).gameObject.AddComponent<MenuCameraColorScript>();
 
 		GameObject root = Make.Obj("Mad Level Root 2", null, 0, 0, 0);
 		int i = 0;
@@ -277,17 +285,12 @@ public static class Scenes
 	/// </summary>
 	public static void LevelLoad()
 	{
-		Camera camera = Make.Obj("Main Camera", null, 0, 0, -10).AddComponent<Camera>();
-		camera.tag = "MainCamera";
-		camera.orthographicSize = 10;
+		MainCamera();
 		Make.Obj("Level Load", null).AddComponent<LevelLoadScript>();
 	}
 
 	public static void GameFinished()
 	{
-		Camera camera = Make.Obj("Main Camera", null, 0, 0, -10).AddComponent<Camera>();
-		camera.tag = "MainCamera";
-		camera.orthographicSize = 10;
-		camera.backgroundColor = Theme.Get().colorConfig.background;
+		MainCamera();
 	}
 }

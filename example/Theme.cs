@@ -81,12 +81,7 @@ public static class Theme
 				return Mathf.Abs(color.a - 1) < 0.005f ? field.Name : field.Name + " alpha " + color.a.ToString("0.00");
 			}
 		}
-		return "#" + ColorUtility(color);
-	}
-
-	static string ColorUtility(Color color)
-	{
-		return Hex(color.r) + Hex(color.g) + Hex(color.b) + Hex(color.a);
+		return "#" + Hex(color.r) + Hex(color.g) + Hex(color.b) + Hex(color.a);
 	}
 
 	static string Hex(float value)

@@ -218,10 +218,8 @@ public class BrickBehaviourScript : MonoBehaviour {
 			}
 			return;
 		}
-		if (spriteRenderer != null) {
-			spriteRenderer.DOKill();
-			spriteRenderer.color = color;
-		}
+		spriteRenderer.DOKill();
+		spriteRenderer.color = color;
 	}
 
 	/// <summary>
@@ -248,9 +246,6 @@ public class BrickBehaviourScript : MonoBehaviour {
 	/// version of that sprite; the child's renderer then takes the brick colours.
 	/// </summary>
 	private void InstantiateBrickSetSpritePrefab() {
-		if (brickSetSpritePrefab == null || spriteRenderer == null || spriteRenderer.sprite == null) {
-			return;
-		}
 		Transform brickSetSprite = Instantiate(brickSetSpritePrefab, transform.position, transform.rotation) as Transform;
 		brickSetSprite.gameObject.name = brickSetSprite.gameObject.name.Replace("(Clone)", string.Empty);
 		brickSetSprite.parent = transform;
@@ -266,16 +261,12 @@ public class BrickBehaviourScript : MonoBehaviour {
 	}
 
 	public void TryAnimateFadeOut() {
-		if (spriteRenderer != null) {
-			spriteRenderer.DOKill();
-			spriteRenderer.DOFade(0f, 1f);
-		}
+		spriteRenderer.DOKill();
+		spriteRenderer.DOFade(0f, 1f);
 	}
 
 	public void DisableSpriteRenderer() {
-		if (spriteRenderer != null) {
-			spriteRenderer.enabled = false;
-		}
+		spriteRenderer.enabled = false;
 	}
 
 	/*************************Possible lines**************************/
@@ -288,7 +279,7 @@ public class BrickBehaviourScript : MonoBehaviour {
 			GetMovingBrick().GrowPossibleLines();
 			return;
 		}
-		if (isMoving || isBrickMirrorCollider) {
+		if (isMoving) {
 			return;
 		}
 		brickLineManager.GrowPossibleMoveLines();
@@ -471,9 +462,6 @@ public class BrickBehaviourScript : MonoBehaviour {
 	/// its group parent stops; a group ignores inactive centers other than the one it moves by.
 	/// </summary>
 	public void HandleBrickStopAtMiddleTargetPoint(Transform linePoint, Transform center) {
-		if (isBrickMirrorCollider) {
-			return;
-		}
 		if (isInGroup) {
 			GetMovingBrick().HandleBrickStopAtMiddleTargetPoint(linePoint, center);
 			return;
@@ -506,7 +494,7 @@ public class BrickBehaviourScript : MonoBehaviour {
 			return;
 		}
 		BrickBehaviourScript otherBrick = other.GetComponent<BrickBehaviourScript>();
-		if (otherBrick == null || otherBrick == this || otherBrick.isBrickMirrorCollider) {
+		if (otherBrick == null || otherBrick == this) {
 			return;
 		}
 		if (otherBrick.isInGroup && otherBrick.transform.parent == movingBrick.transform) {

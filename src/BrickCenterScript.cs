@@ -30,7 +30,6 @@ public class BrickCenterScript : MonoBehaviour {
 		} else {
 			spriteRenderer.color = ColorConfigScript.instance.theme.colorConfig.brickCenterActive;
 		}
-		spriteRenderer.enabled = isRendererActive;
 	}
 
 	public bool IsCenterActive() {

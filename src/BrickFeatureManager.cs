@@ -27,7 +27,7 @@ public class BrickFeatureManager : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// A single tap; mousePosition is the rounded center of the touched brick.
+	/// A single tap; mousePosition is the touched brick's rounded center (the pointer if inactive).
 	/// </summary>
 	private void OnDoubleClick(Vector3 mousePosition) {
 		if (brickBehaviourScript.IsMoving() || brickBehaviourScript.IsRotating()) {

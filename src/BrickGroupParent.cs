@@ -11,7 +11,6 @@ public class BrickGroupParent : MonoBehaviour {
 
 	private void Awake () {
 		brickBehaviourScript = GetComponent<BrickBehaviourScript>();
-		brickBehaviourScript.isGroupParentScript = true;
 	}
 
 	/// <summary>

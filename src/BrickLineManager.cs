@@ -30,9 +30,6 @@ public class BrickLineManager : MonoBehaviour {
 	public List<MovementLineScript> GetMovementLinesThroughCenter() {
 		List<MovementLineScript> linesThroughCenter = new List<MovementLineScript>();
 		Transform center = brickBehaviourScript.centerPointToMove;
-		if (center == null || LineManagerMachine.instance == null) {
-			return linesThroughCenter;
-		}
 		MovementLineScript[] movementLines = LineManagerMachine.instance.GetComponentsInChildren<MovementLineScript>();
 		for (int i = 0; i < movementLines.Length; i++) {
 			if (IsLineOnAt(movementLines[i], center.position) && DistanceToSegment(center.position, movementLines[i].pointA.transform.position, movementLines[i].pointB.transform.position) < onLineTolerance) {

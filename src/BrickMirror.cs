@@ -67,9 +67,6 @@ public class BrickMirror : MonoBehaviour {
 	}
 
 	public void HandleClick(Vector3 mousePosition) {
-		if (isRotating) {
-			return;
-		}
 		Vector2 touchPos = (Vector2)mousePosition;
 		Transform center = null;
 		RaycastHit2D[] hits = Physics2D.LinecastAll(touchPos, touchPos, brickLayer);

@@ -30,7 +30,7 @@ public class BrickTeleportManager : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// fromPoint is the teleporter line point under the brick's center (or its TeleportPointScript).
+	/// fromPoint is the teleporter line point under the brick's center.
 	/// A brick in a group teleports with its group parent.
 	/// </summary>
 	public void StartTeleporting(BrickBehaviourScript brick, Transform fromPoint) {
@@ -48,7 +48,7 @@ public class BrickTeleportManager : MonoBehaviour {
 		isTeleportingMode = true;
 		brickToTeleport = brick.isInGroup ? brick.transform.parent.GetComponent<BrickBehaviourScript>() : brick;
 		originTeleport = fromTeleport;
-		ScaleTo(originTeleport.transform, FeatureConfig.teleportOriginScale);
+		originTeleport.ScaleTo(FeatureConfig.teleportOriginScale);
 		TeleportsToActiveState(null);
 		MasterAudio.PlaySound(AudioConfig.CLIP_TELEPORTERS_ACTIVE);
 	}
@@ -65,7 +65,7 @@ public class BrickTeleportManager : MonoBehaviour {
 		for (int i = 0; i < availableTeleports.Count; i++) {
 			if (availableTeleports[i].transform != target) {
 				iTween.ColorTo(availableTeleports[i].gameObject, iTween.Hash("includechildren", true, "time", 0.5f, "color", ColorConfigScript.instance.theme.colorConfig.availableTeleport, "easeType", iTween.EaseType.easeInOutBack));
-				ScaleTo(availableTeleports[i].transform, FeatureConfig.teleportActiveScale);
+				availableTeleports[i].ScaleTo(FeatureConfig.teleportActiveScale);
 			}
 		}
 	}
@@ -101,11 +101,6 @@ public class BrickTeleportManager : MonoBehaviour {
 		} else {
 			teleport.SetInactiveColor();
 		}
-	}
-
-	private void ScaleTo(Transform teleport, float featureScale) {
-		float scale = featureScale * GameStateManager.instance.cameraRatioFeatures / 2;
-		iTween.ScaleTo(teleport.gameObject, iTween.Hash("time", 0.5f, "scale", new Vector3(scale, scale, scale), "easeType", iTween.EaseType.easeInOutBack));
 	}
 
 	/// <summary>

@@ -1,8 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Scene access point for the colour theme; Awake assigns instance so other scripts' Awake and
-/// Start can read the theme.
+/// Scene access point for the colour theme; Awake sets instance.
 /// </summary>
 public class ColorConfigScript : MonoBehaviour {
 

@@ -5,7 +5,7 @@ using UnityEngine.UI;
 /// <summary>
 /// Sound-effect twin of MuteButtonMusic: mutes MasterAudio's effects, not the playlist.
 /// </summary>
-public class MuteButtonScriptMy : MonoBehaviour
+public class MuteButtonScriptMy : SlideButtonScript
 {
 	public static MuteButtonScriptMy instance;
 	public Sprite muteSprite;
@@ -13,37 +13,19 @@ public class MuteButtonScriptMy : MonoBehaviour
 	public static string MUTE_PREF = "mute_state";
 
 	private Image image;
-	private float originX;
 
 	void Awake()
 	{
 		instance = this;
 	}
 
-	void Start()
+	protected override void Start()
 	{
+		base.Start();
 		image = GetComponent<Image>();
-
-		originX = transform.position.x;
-		transform.position = new Vector3(-400, transform.position.y, transform.position.z);
 
 		// The audio state was applied by InitMuteDetectAndSet; only the sprite follows it here.
 		SetSprite(PlayerPrefs.GetInt(MUTE_PREF) == 1);
-	}
-
-	public void SlideIn()
-	{
-		iTween.MoveTo(gameObject, new Vector3(originX, transform.position.y, transform.position.z), 0.5f);
-	}
-
-	public void SlideOut()
-	{
-		iTween.MoveTo(gameObject, new Vector3(-400, transform.position.y, transform.position.z), 0.5f);
-	}
-
-	public void FadeOut()
-	{
-		SlideOut();
 	}
 
 	public void ToggleMute()

@@ -21,7 +21,6 @@ public class RotatorContextMenuScript : MonoBehaviour
 
     public void Show()
     {
-        gameObject.SetActive(true);
         foreach (RotatorLeftRightScript button in GetComponentsInChildren<RotatorLeftRightScript>())
         {
             button.SetBrickRotatorCalling(brickRotatorCalling);

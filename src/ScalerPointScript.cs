@@ -32,25 +32,17 @@ public class ScalerPointScript : MonoBehaviour
         }
     }
 
-    /// <summary>
-    /// withScale: the marker also scales to its active size, not only the colour changes.
-    /// </summary>
+    // Every caller passes withScale true: colour and scale always change together.
     public void SetActiveColor(bool withScale)
     {
         iTween.ColorTo(gameObject, iTween.Hash("includechildren", true, "time", 0.5f, "color", ColorConfigScript.instance.theme.colorConfig.rotatorActive, "easeType", iTween.EaseType.easeInOutBack));
-        if (withScale)
-        {
-            ScaleTo(FeatureConfig.featureActiveScale);
-        }
+        ScaleTo(FeatureConfig.featureActiveScale);
     }
 
     public void SetInactiveColor(bool withScale)
     {
         iTween.ColorTo(gameObject, iTween.Hash("includechildren", true, "time", 0.5f, "color", ColorConfigScript.instance.theme.colorConfig.rotatorInactive, "easeType", iTween.EaseType.easeInOutBack));
-        if (withScale)
-        {
-            ScaleTo(FeatureConfig.featureInActiveScale);
-        }
+        ScaleTo(FeatureConfig.featureInActiveScale);
     }
 
     public void SetScalerToGrowSprite()

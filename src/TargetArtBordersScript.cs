@@ -60,10 +60,7 @@ public class TargetArtBordersScript : MonoBehaviour
 		yield return new WaitForSeconds(delay);
 
 		TargetArtScript.instance.ShowArt(1);
-		if (TargetLinesScript.instance != null)
-		{
-			TargetLinesScript.instance.FadeOut(1);
-		}
+		TargetLinesScript.instance.FadeOut(1);
 		if (TargetLinesDetailScript.instance != null)
 		{
 			TargetLinesDetailScript.instance.FadeOut(1);

@@ -47,7 +47,7 @@ public class TeleportPointScript : MonoBehaviour
         ScaleTo(FeatureConfig.teleportHighlightedAvailableScale);
     }
 
-    private void ScaleTo(float featureScale)
+    public void ScaleTo(float featureScale)
     {
         float scale = featureScale * GameStateManager.instance.cameraRatioFeatures / 2;
         iTween.ScaleTo(gameObject, iTween.Hash("time", 0.5f, "scale", new Vector3(scale, scale, scale), "easeType", iTween.EaseType.easeInOutBack));

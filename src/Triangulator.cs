@@ -15,10 +15,6 @@ public class Triangulator {
 
 	public int[] Triangulate() {
 		List<int> indices = new List<int>();
-		if (points.Length < 3) {
-			return indices.ToArray();
-		}
-
 		List<int> remaining = new List<int>();
 		for (int i = 0; i < points.Length; i++) {
 			remaining.Add(i);

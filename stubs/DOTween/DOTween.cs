@@ -26,7 +26,7 @@ namespace DG.Tweening
 
 	public enum Ease { OutQuad, InQuad, InCirc, OutCirc, OutBack, OutExpo }
 
-	public enum LoopType { Restart, Yoyo }
+	public enum LoopType { Yoyo }
 
 	public class Tweener
 	{
@@ -37,7 +37,7 @@ namespace DG.Tweening
 		private Action<float> apply;
 		private float delay, elapsed;
 		private int loops = 1;
-		private LoopType loopType;
+		private bool yoyo;
 		private Ease ease = Ease.OutQuad;
 		private TweenCallback onComplete;
 
@@ -53,7 +53,7 @@ namespace DG.Tweening
 		public Tweener SetDelay(float delay) { this.delay = delay; return this; }
 
 		/// <summary>loops -1 repeats forever; Yoyo plays every other cycle backwards.</summary>
-		public Tweener SetLoops(int loops, LoopType loopType) { this.loops = loops; this.loopType = loopType; return this; }
+		public Tweener SetLoops(int loops, LoopType loopType) { this.loops = loops; yoyo = loopType == LoopType.Yoyo; return this; }
 
 		public Tweener OnComplete(TweenCallback action) { onComplete = action; return this; }
 
@@ -69,13 +69,13 @@ namespace DG.Tweening
 			if (apply == null) apply = begin();
 			elapsed += dt;
 			if (loops >= 0 && elapsed >= duration * loops) {
-				apply(loopType == LoopType.Yoyo && loops % 2 == 0 ? 0f : 1f);
+				apply(yoyo && loops % 2 == 0 ? 0f : 1f);
 				onComplete?.Invoke();
 				return true;
 			}
 			int cycle = (int)(elapsed / duration);
 			float t = elapsed / duration - cycle;
-			if (loopType == LoopType.Yoyo && cycle % 2 == 1) t = 1 - t;
+			if (yoyo && cycle % 2 == 1) t = 1 - t;
 			apply(Evaluate(ease, t));
 			return false;
 		}

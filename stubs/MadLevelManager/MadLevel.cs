@@ -6,7 +6,7 @@ namespace MadLevelManager
 {
 	public static class MadLevel
 	{
-		public enum Type { Other, Level, Extra }
+		public enum Type { Other, Level }
 
 		private static List<MadLevelConfiguration.Level> Levels {
 			get { return MadLevelConfiguration.levels; }

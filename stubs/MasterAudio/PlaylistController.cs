@@ -20,7 +20,7 @@ namespace DarkTonic.MasterAudio
 			Instances.Remove(this);
 		}
 
-		public void ChangePlaylist(string playlistName, bool playFirstClip = true)
+		public void ChangePlaylist(string playlistName, bool playFirstClip)
 		{
 			MasterAudio.History.Add("playlist " + playlistName);
 		}

@@ -6,7 +6,7 @@ namespace Vectrosity
 {
 	public enum LineType { Continuous, Discrete }
 
-	public enum Joins { None, Weld }
+	public enum Joins { Weld }
 
 	public enum EndCap { Both }
 
@@ -18,7 +18,6 @@ namespace Vectrosity
 		/// <summary>The caller's own list, as given to the constructor.</summary>
 		public List<Vector3> points3;
 		public LineType lineType;
-		public Texture texture;
 		public Material material;
 		public float textureScale;
 		public Transform drawTransform;
@@ -41,7 +40,6 @@ namespace Vectrosity
 		{
 			this.name = name;
 			points3 = points;
-			this.texture = texture;
 			lineWidth = width;
 			this.lineType = lineType;
 			drawEnd = points.Count - 1;

@@ -1,6 +1,5 @@
 // Stand-in for the Unity engine: Application (scenes, frame rate, quit), SceneManager, Resources, ScriptableObject.
 using System;
-using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -18,24 +17,19 @@ namespace UnityEngine
 
 	public static class Resources
 	{
-		public static Object Load(string path) { return Engine.resources.TryGetValue(path, out Object o) && o ? o : null; }
-		public static T Load<T>(string path) where T : Object { return Load(path) as T; }
+		public static T Load<T>(string path) where T : Object { return Engine.resources.TryGetValue(path, out Object o) && o ? o as T : null; }
 		public static void UnloadAsset(Object assetToUnload) { }
-		public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation { isDone = true, progress = 1f }; }
+		public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation { isDone = true }; }
 	}
 
 	public class ScriptableObject : Object
 	{
-		public static ScriptableObject CreateInstance(Type type) { return (ScriptableObject)Activator.CreateInstance(type, true); }
-		public static T CreateInstance<T>() where T : ScriptableObject { return (T)CreateInstance(typeof(T)); }
+		public static T CreateInstance<T>() where T : ScriptableObject { return (T)Activator.CreateInstance(typeof(T), true); }
 	}
 }
 
 namespace UnityEngine.SceneManagement
 {
-	public static class SceneManager
-	{
-		public static void LoadScene(int sceneBuildIndex) { Application.LoadLevel(sceneBuildIndex); }
-		public static void LoadScene(string sceneName) { Application.LoadLevel(sceneName); }
-	}
+	// Only imported by the scripts; nothing in it is called.
+	public static class SceneManager { }
 }

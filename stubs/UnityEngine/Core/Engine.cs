@@ -331,7 +331,6 @@ namespace UnityEngine
 			catch (Exception e) { Debug.LogException(e); }
 			finally { EndDeferred(); }
 			op.isDone = true;
-			op.progress = 1f;
 		}
 
 		// ---- instantiate ----

@@ -23,11 +23,9 @@ namespace UnityEngine
 
 		public Transform transform { get { return trans; } }
 		internal void ReplaceTransform(Transform t) { trans = t; }
-		public GameObject gameObject { get { return this; } }
 		public string tag { get; set; } = "Untagged";
 		public bool CompareTag(string tag) { return this.tag == tag; }
 		public int layer { get; set; }
-		public bool activeSelf { get { return activeSelfFlag; } }
 		public bool activeInHierarchy
 		{
 			get { return activeSelfFlag && (trans.parent == null || trans.parent.gameObject.activeInHierarchy); }

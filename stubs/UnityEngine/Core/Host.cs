@@ -10,10 +10,7 @@ namespace UnityEngine
 		static string prefsFile;
 
 		public static List<string> Log = new List<string>();
-		public static Action<string> OnLog;
 		public static bool QuitRequested;
-		public static int Frame { get { return Time.frameCount; } }
-		public static string CurrentSceneName { get { return Application.loadedLevelName; } }
 
 		public static string PrefsFile
 		{
@@ -37,8 +34,6 @@ namespace UnityEngine
 
 		public static void RegisterScene(string name, int buildIndex, Action build) { Engine.scenes.Add((name, buildIndex, build)); }
 		public static void RegisterResource(string path, Object asset) { Engine.resources[path] = asset; }
-		public static void RegisterLayer(string name, int layer) { LayerMask.layers[name] = layer; }
-		public static void Seed(int seed) { Random.InitState(seed); }
 
 		public static GameObject NewPrefab(string name)
 		{
@@ -58,10 +53,6 @@ namespace UnityEngine
 
 		public static IEnumerable<GameObject> AllObjects() { return Object.LiveObjects<GameObject>().ToArray(); }
 
-		internal static void Write(string line)
-		{
-			Log.Add(line);
-			OnLog?.Invoke(line);
-		}
+		internal static void Write(string line) { Log.Add(line); }
 	}
 }

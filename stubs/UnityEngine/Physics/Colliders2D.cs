@@ -10,18 +10,6 @@ namespace UnityEngine
 
 		public Rigidbody2D attachedRigidbody { get { return GetComponentInParent<Rigidbody2D>(); } }
 
-		public Bounds bounds
-		{
-			get
-			{
-				Shape2D s = WorldShape();
-				Vector2 c = (s.min + s.max) * 0.5f, size = s.max - s.min;
-				return new Bounds(new Vector3(c.x, c.y, transform.position.z), new Vector3(size.x, size.y, 0f));
-			}
-		}
-
-		public bool OverlapPoint(Vector2 point) { return WorldShape().Contains(point); }
-
 		internal abstract Shape2D WorldShape();
 
 		internal Vector2 World(Vector2 local) { return transform.TransformPoint(local + offset); }
@@ -56,27 +44,9 @@ namespace UnityEngine
 		Vector2[][] trianglesFor;
 		int[][] triangles;
 
-		public int pathCount
-		{
-			get { return paths.Length; }
-			set
-			{
-				var p = new Vector2[value][];
-				for (int i = 0; i < value; i++) p[i] = i < paths.Length ? paths[i] : new Vector2[0];
-				paths = p;
-			}
-		}
-
-		public Vector2[] points { get { return GetPath(0); } set { pathCount = 1; SetPath(0, value); } }
+		public Vector2[] points { get { return GetPath(0); } set { paths = new[] { (Vector2[])value.Clone() }; } }
 
 		public Vector2[] GetPath(int index) { return (Vector2[])paths[index].Clone(); }
-
-		public void SetPath(int index, Vector2[] points)
-		{
-			var p = (Vector2[][])paths.Clone();
-			p[index] = (Vector2[])points.Clone();
-			paths = p;
-		}
 
 		internal override Shape2D WorldShape()
 		{

@@ -59,7 +59,7 @@ namespace UnityEngine
 
 		// Moves the non-kinematic bodies by their velocity (no gravity, no rotation) in short sub-steps, and
 		// sends trigger and collision enter/stay/exit; solid contacts are reported, not resolved.
-		public static bool Simulate(float step)
+		public static void Simulate(float step)
 		{
 			var all = new List<Body>();
 			foreach (Collider2D c in Object.LiveObjects<Collider2D>())
@@ -101,7 +101,6 @@ namespace UnityEngine
 				if (!ct.isNew) Notify(ct, "Stay");
 				ct.isNew = false;
 			}
-			return true;
 		}
 
 		static bool Under(Transform t, Transform ancestor)

@@ -3,13 +3,11 @@ namespace UnityEngine
 {
 	public struct Ray
 	{
-		Vector3 dir;
+		public Vector3 origin, direction;
 
-		public Ray(Vector3 origin, Vector3 direction) { this.origin = origin; dir = direction.normalized; }
+		public Ray(Vector3 origin, Vector3 direction) { this.origin = origin; this.direction = direction.normalized; }
 
-		public Vector3 origin;
-		public Vector3 direction { get { return dir; } set { dir = value.normalized; } }
-		public Vector3 GetPoint(float distance) { return origin + dir * distance; }
+		public Vector3 GetPoint(float distance) { return origin + direction * distance; }
 	}
 
 	public struct RaycastHit2D
@@ -18,17 +16,7 @@ namespace UnityEngine
 		public Vector2 point { get; internal set; }
 		public float distance { get; internal set; }
 		public Rigidbody2D rigidbody { get { return collider != null ? collider.attachedRigidbody : null; } }
-		public Transform transform
-		{
-			get
-			{
-				if (collider == null) return null;
-				Rigidbody2D rb = collider.attachedRigidbody;
-				return rb != null ? rb.transform : collider.transform;
-			}
-		}
-
-		public static implicit operator bool(RaycastHit2D hit) { return hit.collider != null; }
+		public Transform transform { get { Rigidbody2D rb = rigidbody; return rb != null ? rb.transform : collider != null ? collider.transform : null; } }
 	}
 
 	public class Collision2D

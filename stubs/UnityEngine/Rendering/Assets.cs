@@ -80,13 +80,9 @@ namespace UnityEngine
 		public static void WarmupAllShaders() { }
 	}
 
+	// Nothing is drawn, so a material keeps only its name.
 	public class Material : Object
 	{
-		public Shader shader;
-		public Color color = Color.white;
-		public Texture mainTexture;
-
-		public Material(Shader shader) { this.shader = shader; name = ""; }
-		public Material(Material source) { shader = source.shader; color = source.color; mainTexture = source.mainTexture; name = source.name; }
+		public Material(Shader shader) { name = ""; }
 	}
 }

@@ -3,24 +3,13 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public class AudioClip : Object
-	{
-	}
-
 	public class AudioSource : Behaviour
 	{
-		public AudioClip clip;
-		public float volume = 1f;
-		public bool mute;
-		public bool loop;
-		public float time;
 		bool playing;
 
 		public bool isPlaying { get { return playing; } }
 
 		public void Play() { playing = true; }
-		public void Pause() { playing = false; }
-		public void Stop() { playing = false; time = 0f; }
 	}
 
 	public class AudioListener : Behaviour
@@ -35,7 +24,5 @@ namespace UnityEngine
 		Dictionary<string, bool> bools = new Dictionary<string, bool>();
 
 		public void SetBool(string name, bool value) { bools = new Dictionary<string, bool>(bools) { [name] = value }; }
-
-		public bool GetBool(string name) { bool v; return bools.TryGetValue(name, out v) && v; }
 	}
 }

@@ -5,19 +5,13 @@ namespace UnityEngine
 {
 	public class Camera : Behaviour
 	{
-		public bool orthographic = true;
 		public float orthographicSize = 5f;
 		public Color backgroundColor = new Color(0.19f, 0.3f, 0.47f, 0f);
 		public int cullingMask = -1;
-		float aspectSet;
 
 		public static Camera main { get { return LiveObjects<Camera>().FirstOrDefault(c => c.isActiveAndEnabled && c.CompareTag("MainCamera")); } }
 
-		public float aspect
-		{
-			get { return aspectSet > 0f ? aspectSet : (float)Screen.width / Screen.height; }
-			set { aspectSet = value; }
-		}
+		public float aspect { get { return (float)Screen.width / Screen.height; } }
 
 		public Vector3 ScreenToWorldPoint(Vector3 position)
 		{

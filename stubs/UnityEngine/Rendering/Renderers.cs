@@ -6,21 +6,6 @@ namespace UnityEngine
 		public bool enabled = true;
 		public int sortingOrder;
 		public string sortingLayerName = "Default";
-		Material shared;
-		bool instanced;
-
-		public Material sharedMaterial { get { return shared; } set { shared = value; instanced = false; } }
-
-		// As in the engine, reading material gives this renderer its own copy of the shared one.
-		public Material material
-		{
-			get
-			{
-				if (!instanced && shared != null) { shared = new Material(shared); instanced = true; }
-				return shared;
-			}
-			set { shared = value; instanced = true; }
-		}
 
 		public virtual Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
 	}
@@ -50,36 +35,21 @@ namespace UnityEngine
 
 	public class MeshFilter : Component
 	{
-		public Mesh sharedMesh;
+		Mesh shared;
 
-		public Mesh mesh
-		{
-			get { if (sharedMesh == null) sharedMesh = new Mesh(); return sharedMesh; }
-			set { sharedMesh = value; }
-		}
+		public Mesh mesh { get { if (shared == null) shared = new Mesh(); return shared; } }
 	}
 
 	public class Mesh : Object
 	{
 		Vector3[] verts = new Vector3[0];
 		int[] tris = new int[0];
-		Vector2[] uvs = new Vector2[0];
 
 		public Mesh() { name = ""; }
 
 		public Vector3[] vertices { get { return (Vector3[])verts.Clone(); } set { verts = (Vector3[])value.Clone(); } }
 		public int[] triangles { get { return (int[])tris.Clone(); } set { tris = (int[])value.Clone(); } }
-		public Vector2[] uv { get { return (Vector2[])uvs.Clone(); } set { uvs = (Vector2[])value.Clone(); } }
-		public Bounds bounds { get; set; }
 
-		public void Clear() { verts = new Vector3[0]; tris = new int[0]; uvs = new Vector2[0]; }
-
-		public void RecalculateBounds()
-		{
-			if (verts.Length == 0) { bounds = new Bounds(); return; }
-			var b = new Bounds(verts[0], Vector3.zero);
-			foreach (Vector3 v in verts) b.Encapsulate(v);
-			bounds = b;
-		}
+		public void Clear() { verts = new Vector3[0]; tris = new int[0]; }
 	}
 }

@@ -30,12 +30,9 @@ namespace UnityEngine.UI
 
 	public class Selectable : MonoBehaviour
 	{
-		public bool interactable = true;
-
-		// Also false when a CanvasGroup on this object or a parent is not interactable.
+		// False when a CanvasGroup on this object or a parent is not interactable.
 		public bool IsInteractable()
 		{
-			if (!interactable) return false;
 			for (Transform t = transform; t != null; t = t.parent)
 			{
 				CanvasGroup g = t.GetComponent<CanvasGroup>();
@@ -53,16 +50,12 @@ namespace UnityEngine.UI
 		Button clickOwner;
 
 		// Listeners belong to this button: a memberwise copy starts with none, as runtime listeners are not copied.
-		public ButtonClickedEvent onClick
-		{
-			get { if (clickOwner != this) { click = new ButtonClickedEvent(); clickOwner = this; } return click; }
-			set { click = value; clickOwner = this; }
-		}
+		public ButtonClickedEvent onClick { get { if (clickOwner != this) { click = new ButtonClickedEvent(); clickOwner = this; } return click; } }
 	}
 
 	public class CanvasScaler : MonoBehaviour
 	{
-		public enum ScaleMode { ConstantPixelSize, ScaleWithScreenSize, ConstantPhysicalSize }
+		public enum ScaleMode { ScaleWithScreenSize }
 
 		public ScaleMode uiScaleMode;
 		public Vector2 referenceResolution = new Vector2(800f, 600f);
