@@ -57,7 +57,7 @@ public class AnimatedPossibleLineScript : MonoBehaviour
 
     public void SetIsLineActivable(bool isActivator)
     {
-        isLineActivable = true;
+        isLineActivable = isActivator;
     }
 
     public bool IsLineActivable()
@@ -220,9 +220,9 @@ public class AnimatedPossibleLineScript : MonoBehaviour
     {
         if (myAnimatedLine != null)
         {
-            DG.Tweening.DOTween.Kill(myAnimatedLine.color);
+            DG.Tweening.DOTween.Kill(myAnimatedLine);
             // Fades only the alpha to 0 over 1 second; the line stays until destroyed.
-            DG.Tweening.DOTween.ToAlpha(() => myAnimatedLine.color, x => myAnimatedLine.color = x, 0f, 1.0f);
+            DG.Tweening.DOTween.ToAlpha(() => myAnimatedLine.color, x => myAnimatedLine.color = x, 0f, 1.0f).SetId(myAnimatedLine);
         }
     }
 
@@ -233,7 +233,9 @@ public class AnimatedPossibleLineScript : MonoBehaviour
         {
             return;
         }
-        line.SetColor(color1);
+        Color color = color1;
+        color.a = alpha;
+        line.SetColor(color);
     }
 
     /// <summary>
@@ -405,13 +407,14 @@ public class AnimatedPossibleLineScript : MonoBehaviour
 
     /// <summary>
     /// drawLine is cleared first so later LateUpdate and sorting calls stop drawing. The line is
-    /// unregistered before VectorLine.Destroy nulls the reference. Destroy(this) removes only this
-    /// component.
+    /// unregistered and its fade killed before VectorLine.Destroy nulls the reference. Destroy(this)
+    /// removes only this component.
     /// </summary>
     public void DestroyLine()
     {
         drawLine = false;
         LineManagerMachine.instance.RemoveAnimatedLine(myAnimatedLine);
+        DG.Tweening.DOTween.Kill(myAnimatedLine);
         VectorLine.Destroy(ref myAnimatedLine);
         Destroy(this);
     }

@@ -190,9 +190,8 @@ public class BrickRotator : MonoBehaviour {
 	}
 
 	private void PlayRandomClockSond() {
-		// The cast truncates, so results 0 to 2 cover almost every case. 3 occurs only when Range
-		// returns exactly 3.
-		int random = (int)Random.Range (0f, 3f);
+		// The integer Range excludes its maximum, so each of the four sounds is as likely.
+		int random = Random.Range (0, 4);
 		if (random == 0) {
 			DarkTonic.MasterAudio.MasterAudio.PlaySound (AudioConfig.CLIP_CLOCK_1);
 		} else if (random == 1) {

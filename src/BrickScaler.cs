@@ -314,9 +314,11 @@ public class BrickScaler : MonoBehaviour {
 					isRevert = true;
 					if(scaleState == SHRINK) {
 						SetScaleStateTo(GROW);
+						transform.GetComponentInChildren<OutlineCreator>().transform.GetComponent<BoxCollider2D>().size /= 2f;
 					}
 					else if(scaleState == GROW) {
 						SetScaleStateTo(SHRINK);
+						transform.GetComponentInChildren<OutlineCreator>().transform.GetComponent<BoxCollider2D>().size *= 2f;
 					}
 				}
 			}

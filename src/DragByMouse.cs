@@ -105,7 +105,7 @@ public class DragByMouse : MonoBehaviour {
 
     void OnCollisionEnter2D(Collision2D other)
     {
-        if (C.D)
+        if (C.D && dragObj != null)
         {
             Debug.Log("-----------------------ANOTHER BRICK COLLISION ENTER positioN: " + dragObj.position + " other: " + other.transform.position);
         }

@@ -107,8 +107,8 @@ public class JoinLineScript : MonoBehaviour
 		myLine.Draw3D();
 
 		MeshRenderer meshRenderer = myLine.rectTransform.GetComponent<MeshRenderer>();
-		meshRenderer.sortingOrder = 2;
-		meshRenderer.sortingLayerName = "Bricks";
+		meshRenderer.sortingOrder = sortingOrder;
+		meshRenderer.sortingLayerName = sortingLayerName;
 	}
 
 	public void ReverseLine() {
@@ -173,6 +173,7 @@ public class JoinLineScript : MonoBehaviour
 	}
 	
 	public void FadeDisabledLineOut() {
+		fadeTimeCumulated = 0;
 		fadeStatus = FADE_OUT_DISABLED;
 	}
 
@@ -364,6 +365,7 @@ public class JoinLineScript : MonoBehaviour
 		if(linePointRemoved.Count == 0) {
 			
 			disabledSegmentsList.Clear();
+			disabledSegmentsListCount = 0;
 			attachedBrickIdsList.Remove(collidingBrickId);
 			FadeDisabledLineIn();
 			
@@ -437,7 +439,7 @@ public class JoinLineScript : MonoBehaviour
 		
 		pointToCheck = MovementLineScript.RoundVectorToOneDecimal(pointToCheck);
 
-		return linePoints.Contains(pointToCheck);
+		return linePoints.Exists(point => pointToCheck.Equals((Vector3)MovementLineScript.RoundVectorToOneDecimal(point)));
 	}
 	
 	public bool isBrickInBrickGroup(int brickId) {

@@ -132,6 +132,7 @@ public class LevelFaderCanvasGroupFader : MonoBehaviour
 			else 
 			{
 				t += Time.deltaTime * 4f;
+				imageBorder.color = levelNumberText.color = levelText.color = Color.Lerp(originalColorNoAlpha, originalColor, t);
 			}
 		}
 
@@ -147,6 +148,7 @@ public class LevelFaderCanvasGroupFader : MonoBehaviour
 			else 
 			{
 				t += Time.deltaTime*4f;
+				imageBorder.color = levelNumberText.color = levelText.color = Color.Lerp(originalColor, originalColorNoAlpha, t);
 			}
 		}
 
@@ -220,7 +222,7 @@ public class LevelFaderCanvasGroupFader : MonoBehaviour
 		if (!startLevelFadeOut) 
 		{
 			t = 0;
-			startLevelFadeOut = false;
+			startLevelFadeOut = true;
 			if(UIBackgroundColorScript.instance != null)
 			{
 				UIBackgroundColorScript.instance.FadeIn(bootStrapFadeInRatio!=1);

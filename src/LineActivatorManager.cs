@@ -144,7 +144,7 @@ public class LineActivatorManager : MonoBehaviour {
 
 		for(int i = 0; i < activableLines.Count; i++) {
 			
-			if(activableLines[i].Key == lineColor) {
+			if(activableLines[i].Key == lineColor && activableLines[i].Value.isActivableLineActive) {
 				activableLines[i].Value.DisableActivableLine(lineColor);
 
 				MasterAudio.PlaySound(AudioConfig.CLIP_LINES_DEACTIVATED);

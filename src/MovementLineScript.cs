@@ -173,17 +173,17 @@ public class MovementLineScript : MonoBehaviour
     private void FadeOut() {
         if (myLine != null) {
             // Any running alpha tween is killed first so two fades never fight over the color.
-            DOTween.Kill(myLine.color);
+            DOTween.Kill(myLine);
             myLine.color = activableLineColor.lineColor;
             // Fades to 0.1 alpha rather than 0 so a disabled line stays faintly visible.
-            DOTween.ToAlpha(() => myLine.color, x => myLine.color = x, 0.1f, 0.5f);
+            DOTween.ToAlpha(() => myLine.color, x => myLine.color = x, 0.1f, 0.5f).SetId(myLine);
         }
     }
 
     public void FadeOutCompletely() {
         if (myLine != null) {
-            DOTween.Kill(myLine.color);
-            DOTween.ToAlpha(() => myLine.color, x => myLine.color = x, 0f, 1f);
+            DOTween.Kill(myLine);
+            DOTween.ToAlpha(() => myLine.color, x => myLine.color = x, 0f, 1f).SetId(myLine);
         }
     }
 
@@ -193,8 +193,8 @@ public class MovementLineScript : MonoBehaviour
             var c = activableLineColor.lineColor;
             c.a = 0.1f;
             myLine.color = c;
-            DOTween.Kill(myLine.color);
-            DOTween.ToAlpha(() => myLine.color, x => myLine.color = x, 1f, 0.5f);
+            DOTween.Kill(myLine);
+            DOTween.ToAlpha(() => myLine.color, x => myLine.color = x, 1f, 0.5f).SetId(myLine);
         }
     }
 
@@ -314,7 +314,7 @@ public class MovementLineScript : MonoBehaviour
 
         // Example: a dot of 0.04 rounds to 0.0, so a drag almost at right angles to the line
         // selects no end.
-        float angleBrick2MousePos = Mathf.Round(Vector2.Dot(vec2, dirBrock2MousePos.normalized) * 10) / 10;
+        float angleBrick2MousePos = Mathf.Round(Vector2.Dot(vec2, ((Vector2)dirBrock2MousePos).normalized) * 10) / 10;
 
         Vector3 dirBrick2PointA = pointA.transform.position - ((BrickBehaviourScript)brickToMove.GetComponent(typeof(BrickBehaviourScript))).centerPointToMove.position;
 
@@ -431,12 +431,12 @@ public class MovementLineScript : MonoBehaviour
         ((Rigidbody2D)brickToMove.GetComponent(typeof(Rigidbody2D))).angularDrag = 0f;
         ((Rigidbody2D)brickToMove.GetComponent(typeof(Rigidbody2D))).angularVelocity = 0f;
 
+        newVelocity2.z = 0f;
+
         // Caps the speed. Example: magnitude 280 with maxSpeed 140 scales the vector by 0.5.
         if (newVelocity2.magnitude > maxSpeed) {
             newVelocity2 *= maxSpeed / newVelocity2.magnitude;
         }
-
-        newVelocity2.z = 0f;
 
         var DistanceToReach = newVelocity2.magnitude;
 

@@ -27,6 +27,7 @@ public class OnTouchDownMy : MonoBehaviour {
 	/// </summary>
 	private float longClickTime = 100.6f; // value in seconds
 	private float shortClickTime = 0.01f;
+	private float doubleClickTime = 0.3f;
 	/// <summary>
 	/// World units. Once the pointer is more than 0.9 from the press point and a brick is selected,
 	/// the press becomes a drag and line search starts.
@@ -512,12 +513,12 @@ public class OnTouchDownMy : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Waits until a later frame, then reads touchCount: 1 means single tap, 2 means double tap,
-	/// and other counts are left untouched. Grouped bricks get messages only if they are the group
+	/// Waits doubleClickTime for a second tap, then reads touchCount: 1 means single tap, 2 means
+	/// double tap, and other counts are left untouched. Grouped bricks get messages only if they are the group
 	/// parent.
 	/// </summary>
 	IEnumerator singleOrDouble(Transform touchedTransform) {
-		yield return new WaitForSeconds(0f);
+		yield return new WaitForSeconds(doubleClickTime);
 		
 		if (touchCount == 1) {
 			touchCount = 0;

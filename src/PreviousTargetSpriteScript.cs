@@ -45,7 +45,9 @@ public class PreviousTargetSpriteScript : MonoBehaviour
 		// Clickable as soon as the fade starts, not after it ends.
 		button.enabled = true;
 		image.DOFade(0.7f, 0.7f).SetEase(Ease.InCirc);
-		// -1 loops forever, yo-yoing the scale to 1.9 every 1.7 s.
+		// -1 loops forever, yo-yoing the scale to 1.9 every 1.7 s; the loop of an earlier FadeIn
+		// is killed first.
+		transform.DOKill();
 		transform.DOScale(1.9f, 1.7f).SetLoops(-1, LoopType.Yoyo);
 	}
 	public void StartNextLevel()

@@ -47,6 +47,7 @@ public class TargetArtScript : MonoBehaviour {
 		if(currentSprite.pixelsPerUnit == 16)
 		{
 			positionTarget10 = transform.position;
+			positionTarget20 = transform.position;
 			if(GameStateManager.IsLastLevel())
 			{
 				positionTarget20.y = transform.position.y + 1.5f;
@@ -55,7 +56,6 @@ public class TargetArtScript : MonoBehaviour {
 			{
 				positionTarget10.y = transform.position.y + 6.5f;
 			}
-			positionTarget20 = transform.position;
 		}
 		else if(currentSprite.pixelsPerUnit == 32)
 		{
@@ -184,9 +184,9 @@ public class TargetArtScript : MonoBehaviour {
 	{
 		if (spriteRenderer != null) 
 		{
-			// After a one-second fade to opaque, borders, brick sprites and guide lines are
+			// After a fade to opaque over fadeInTime, borders, brick sprites and guide lines are
 			// hidden.
-			spriteRenderer.DOFade (1.0f, 1.0f).OnComplete (TurnOffBricksAndBorderSprites);
+			spriteRenderer.DOFade (1.0f, fadeInTime).OnComplete (TurnOffBricksAndBorderSprites);
 		}
 	}
 	private void TurnOffBricksAndBorderSprites()
@@ -402,13 +402,14 @@ public class TargetArtScript : MonoBehaviour {
 			transform.localScale = new Vector3(1f,1f,1);
 		}
 		
-		// If nothing loaded, the renderer keeps its current sprite.
+		// If nothing loaded, the renderer keeps its current sprite, which stays the current one.
 		if(currentSprite != null)
 		{
 			spriteRenderer.sprite = currentSprite;
 		}
 		else
 		{
+			currentSprite = spriteRenderer.sprite;
 		}
 		
 		if (isSlideShowMode) 

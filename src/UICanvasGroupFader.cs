@@ -33,8 +33,7 @@ public class UICanvasGroupFader : MonoBehaviour
 	
 	/// <summary>
 	/// The fade starts as soon as the object runs, because startFade is initially true. t advances
-	/// at 0.5 per second, so the fade lasts about 2 seconds. Alpha is last written just before t
-	/// reaches 1, so it may stop slightly short of alphaEnd.
+	/// at 0.5 per second, so the fade lasts about 2 seconds, and ends at alphaEnd.
 	/// </summary>
 	void Update()
 	{
@@ -44,6 +43,7 @@ public class UICanvasGroupFader : MonoBehaviour
 			// If there is a fade going on...
 			if (t >= 1f)
 			{
+				this.canvasGroup.alpha = this.alphaEnd;
 				startFade = false;
 			}
 			else 

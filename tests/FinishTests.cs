@@ -58,6 +58,23 @@ public class FinishTests
 	}
 
 	[Fact]
+	public void AMissingArtKeepsTheArtShownAndTheGalleryBrowsesOn()
+	{
+		StringWriter output = Play.Start("Join");
+		MadLevelProfile.SetCompleted("Cross", true);
+		Host.RegisterResource("Sprites/Levels/Cross/Cross_target", null);
+		Play.Run("drag -4 0 6 0", "drag -2 0 6 0", "drag -2 0 6 0", "drag -4 4 6 4", "drag -2 4 6 4");
+
+		Play.Run("click Button Previous Art");
+		Assert.Equal("Join_target", ArtName());
+		Play.Run("click Button Next Art", "frames 60");
+
+		Assert.Equal("Join_target", ArtName());
+		Assert.Equal(1f, TargetArtScript.instance.GetComponent<SpriteRenderer>().color.a, 2);
+		Assert.DoesNotContain("log:", output.ToString());
+	}
+
+	[Fact]
 	public void AfterTheLastOrdinaryLevelWithNoNextTheGameIsFinished()
 	{
 		Play.Start();

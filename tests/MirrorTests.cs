@@ -63,7 +63,7 @@ public class MirrorTests
 		Play.Start("Mirror");
 		Play.Run("drag -8.5 0 -8.5 6", "tap -6 0", "down 6 0");
 		Host.SetMouseButton(false);
-		Commands.Step(5);
+		Commands.Step(25);
 		BrickMirror mirror = Play.Find("Brick Tall").GetComponent<BrickMirror>();
 		Assert.True(mirror.IsRotating());
 		Assert.False(GameStateManager.instance.isLevelFinished);

@@ -57,6 +57,20 @@ public class RotatorTests
 	}
 
 	[Fact]
+	public void TwoQuickTapsAreOneDoubleTapThatOpensTheMenu()
+	{
+		Play.Start("Turn");
+		Play.Run("down 0 0");
+		Host.SetMouseButton(false);
+		Commands.Step(3);
+
+		Play.Run("down 0 0", "up");
+
+		Assert.True(OnTouchDownMy.instance.isRotatorContextMenuVisible);
+		Play.At(4.5f, 0, Play.Find("RotatorRight"));
+	}
+
+	[Fact]
 	public void OnlyABrickOnARotatorOpensTheMenuAndATapElsewhereClosesIt()
 	{
 		Play.Start("Turn");

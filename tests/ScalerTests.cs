@@ -58,6 +58,28 @@ public class ScalerTests
 		Play.At(2.5f, 0, Play.Find("Brick Small"));
 		Assert.Contains("sound " + AudioConfig.CLIP_COLLISION, output.ToString());
 		Assert.False(Big().GetComponent<BrickScaler>().IsScaling());
+		Assert.Equal(4f, OutlineWorldWidth(), 3);
+	}
+
+	/// <summary>
+	/// Presses and releases on Big: the frames from the release until its change starts (a tap is
+	/// read once no second tap follows) and until the change ends.
+	/// </summary>
+	static int[] TapAndTime(BrickScaler scaler)
+	{
+		Play.Run("down 0 0");
+		Host.SetMouseButton(false);
+		int start = 0;
+		for (; !scaler.IsScaling(); start++)
+		{
+			Commands.Step(1);
+		}
+		int end = start;
+		for (; scaler.IsScaling(); end++)
+		{
+			Commands.Step(1);
+		}
+		return new[] { start, end };
 	}
 
 	[Fact]
@@ -65,23 +87,24 @@ public class ScalerTests
 	{
 		Play.Start("Scale");
 		BrickScaler scaler = Big().GetComponent<BrickScaler>();
-		Play.Run("down 0 0");
-		Host.SetMouseButton(false);
-		Commands.Step(5);
-		Assert.True(scaler.IsScaling());
-
-		Play.Run("tap 0 0");
+		int[] shrink = TapAndTime(scaler);
 		Assert.Equal(0.5f, Big().localScale.x);
 
 		Play.Run("down 0 0");
 		Host.SetMouseButton(false);
-		Commands.Step(5);
-		while (scaler.IsScaling())
-		{
-			Commands.Step(1);
-		}
+		Commands.Step(25);
+		Assert.True(scaler.IsScaling());
 		Play.Run("tap 0 0");
 		Assert.Equal(1f, Big().localScale.x);
+
+		// The next shrink, with a tap released so that it is read three frames after the shrink ends.
+		Play.Run("down 0 0");
+		Host.SetMouseButton(false);
+		Commands.Step(shrink[1] - shrink[0] + 1);
+		Play.Run("down 0 0");
+		Host.SetMouseButton(false);
+		Commands.Settle();
+		Assert.Equal(0.5f, Big().localScale.x);
 		Assert.False(scaler.IsScaling());
 	}
 }

@@ -40,13 +40,25 @@ public class SlideTests
 	{
 		Play.Start();
 
-		Play.Run("down 0 0", "move 0 2");
+		Play.Run("down 0 0", "move 0 1");
 
 		Assert.True(Play.Find("Brick").GetComponent<BrickBehaviourScript>().IsMoving());
 		Play.At(0, 4, Marker());
+		Commands.Step(4);
+		Play.At(0, 4, Play.Find("Brick"));
 		Play.Run("up");
 		Assert.Null(Marker());
 		Play.At(0, 4, Play.Find("Brick"));
+	}
+
+	[Fact]
+	public void AShortSteepDragAlongABricksOnlyLineSlidesIt()
+	{
+		Play.Start("Join");
+
+		Play.Run("drag -4 0 -3.5 -0.85");
+
+		Play.At(-2, 0, Play.Find("Brick A"));
 	}
 
 	static Transform Marker()

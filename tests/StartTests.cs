@@ -53,6 +53,7 @@ public class StartTests
 		Play.Run("frames 150");
 		Assert.Equal("Cross", Application.loadedLevelName);
 		Assert.False(GameStateManager.instance.isGameReadyToPlay);
+		Assert.True(GameObject.Find("LevelText").GetComponent<Text>().color.a > 0.3f);
 
 		Play.Run("drag 0 0 0 -3");
 

@@ -31,6 +31,7 @@ namespace DG.Tweening
 	public class Tweener
 	{
 		internal readonly object target;
+		internal object id;
 		internal bool killed;
 		private readonly float duration;
 		private readonly Func<Action<float>> begin;
@@ -51,6 +52,8 @@ namespace DG.Tweening
 		public Tweener SetEase(Ease ease) { this.ease = ease; return this; }
 
 		public Tweener SetDelay(float delay) { this.delay = delay; return this; }
+
+		public Tweener SetId(object id) { this.id = id; return this; }
 
 		/// <summary>loops -1 repeats forever; Yoyo plays every other cycle backwards.</summary>
 		public Tweener SetLoops(int loops, LoopType loopType) { this.loops = loops; yoyo = loopType == LoopType.Yoyo; return this; }
@@ -99,11 +102,11 @@ namespace DG.Tweening
 		private static readonly List<Tweener> tweens = new List<Tweener>();
 		private static DOTweenComponent driver;
 
-		/// <summary>Kills the tweens whose target is targetOrId; they do not complete.</summary>
+		/// <summary>Kills the tweens whose target or id is targetOrId; they do not complete.</summary>
 		public static void Kill(object targetOrId)
 		{
 			foreach (Tweener t in tweens) {
-				if (t.target != null && t.target.Equals(targetOrId)) t.killed = true;
+				if ((t.target != null && t.target.Equals(targetOrId)) || (t.id != null && t.id.Equals(targetOrId))) t.killed = true;
 			}
 		}
 

@@ -47,7 +47,8 @@ namespace UnityEngine
 
 		public static void Step(int frames = 1) { for (int i = 0; i < frames; i++) Engine.Frame(); }
 
-		public static void SetPointer(Vector3 screenPosition) { Input.mousePosition = screenPosition; }
+		/// <summary>The pointer on the screen; like the engine's, Input.mousePosition has z 0.</summary>
+		public static void SetPointer(Vector3 screenPosition) { Input.mousePosition = new Vector3(screenPosition.x, screenPosition.y, 0f); }
 		public static void SetMouseButton(bool down) { Input.pendingButton = down; }
 		public static void PressKey(KeyCode key) { Input.pendingKeys.Add(key); }
 

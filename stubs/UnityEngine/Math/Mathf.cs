@@ -31,5 +31,6 @@ namespace UnityEngine
 		static readonly System.Random rng = new System.Random();
 
 		public static float Range(float min, float max) { return min + (float)rng.NextDouble() * (max - min); }
+		public static int Range(int min, int max) { return rng.Next(min, max); }
 	}
 }
