@@ -159,7 +159,7 @@ public class AnimatedPossibleLineScript : MonoBehaviour
         {
             // Tapers from twice lineWidth toward an eighth. With lineWidth 5 and 22 points: 10 at
             // the first segment, about 1.48 at the last, since the divisor is Count.
-            widths.Add(Mathf.Lerp(lineWidth * 2, lineWidth / 8, (float)i / (float)linePointsWorld.Count));
+            widths.Add(Mathf.Lerp(lineWidth * 2, lineWidth / 8, (float)i / linePointsWorld.Count));
         }
 
         startIndex = -visibleLineSegments;

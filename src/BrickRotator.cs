@@ -80,7 +80,7 @@ public class BrickRotator : MonoBehaviour {
 					StartCoroutine(ChangeIsRotating()); // Set isRotating to false after 1 Update() -> If checked immediatly after finished rotation sometimes not rotated to 90 degress
 					totalAngleRotated = 0;
 					isLeftRotation = 1;
-					((Rigidbody2D)transform.gameObject.transform.GetComponent(typeof(Rigidbody2D))).isKinematic = true;
+					GetComponent<Rigidbody2D>().isKinematic = true;
 				}
 			} else {
 				// The reverse turns the other way at the same speed and counts the angle back down
@@ -111,7 +111,7 @@ public class BrickRotator : MonoBehaviour {
 						isReverseRotation = false;
 					totalAngleRotated = 0;
 					isLeftRotation = 1;
-					((Rigidbody2D)transform.gameObject.transform.GetComponent(typeof(Rigidbody2D))).isKinematic = true;
+					GetComponent<Rigidbody2D>().isKinematic = true;
 				}
 			}
 		}
@@ -136,7 +136,7 @@ public class BrickRotator : MonoBehaviour {
 	}
 
 	public void HandleClick(Vector3 mousePosition) {
-		Vector2 touchPos = (Vector2)mousePosition;
+		Vector2 touchPos = mousePosition;
 		if (!isRotating) {
 			// With identical start and end points, LinecastAll works as a point test at the touch
 			// position.
@@ -279,8 +279,8 @@ public class BrickRotator : MonoBehaviour {
 		if (isRotating && other.gameObject.CompareTag (BrickBehaviourScript.TAG)) {
 			// Contact with this object's own child or parent is ignored; only a brick from another
 			// group triggers a single reversal.
-			if (!gameObject.transform.gameObject.GetInstanceID().Equals(other.transform.transform.parent.gameObject.GetInstanceID())) { // Do not rotate; same group
-				if (!other.transform.transform.gameObject.GetInstanceID().Equals(gameObject.transform.transform.parent.gameObject.GetInstanceID())
+			if (!gameObject.GetInstanceID().Equals(other.transform.parent.gameObject.GetInstanceID())) { // Do not rotate; same group
+				if (!other.transform.gameObject.GetInstanceID().Equals(transform.parent.gameObject.GetInstanceID())
 				    && isRotating && !isReverseRotation) {
 					other.transform.GetComponent<BrickBehaviourScript>().YouShallNotPassAnimation();
 					isReverseRotation = true;

@@ -62,7 +62,7 @@ public class BrickScaler : MonoBehaviour {
 		}
 		// Clicks that arrive while a scale is running are ignored.
 		if (scaleState == NORMAL) {
-			RaycastHit2D[] hits = Physics2D.LinecastAll ((Vector2) mousePosition, (Vector2) mousePosition, brickLayer);
+			RaycastHit2D[] hits = Physics2D.LinecastAll (mousePosition, mousePosition, brickLayer);
 			bool isScaler = false;
 			for (int i = 0; i < hits.Length; i++) {
 				if (hits [i].collider.transform != null && !hits [i].collider.transform.CompareTag (BrickCenterScript.TAG)) {
@@ -78,7 +78,7 @@ public class BrickScaler : MonoBehaviour {
 			}
 
 			// pivotGO comes either from Start or from a qualifying hit above.
-			RaycastHit2D[] hitsRotator = Physics2D.LinecastAll ((Vector2) pivotGO.position, (Vector2) pivotGO.position, linePointLayer);
+			RaycastHit2D[] hitsRotator = Physics2D.LinecastAll (pivotGO.position, pivotGO.position, linePointLayer);
 			for (int i = 0; i < hitsRotator.Length; i++) {
 				if (hitsRotator [i].collider.transform != null) {
 					isScaler = hitsRotator [i].collider.transform.GetComponent<LinePointScript> ().isScaler;
@@ -307,8 +307,8 @@ public class BrickScaler : MonoBehaviour {
 		// timeCumulated and lastScale, and isRevert makes the brick end at the click-time
 		// position.
 		if (other.gameObject.CompareTag (BrickBehaviourScript.TAG)) {
-			if (!gameObject.transform.gameObject.GetInstanceID().Equals(other.transform.transform.parent.gameObject.GetInstanceID())) { // Do not scale; same group
-				if (!other.transform.transform.gameObject.GetInstanceID().Equals(gameObject.transform.transform.parent.gameObject.GetInstanceID())
+			if (!gameObject.GetInstanceID().Equals(other.transform.parent.gameObject.GetInstanceID())) { // Do not scale; same group
+				if (!other.transform.gameObject.GetInstanceID().Equals(transform.parent.gameObject.GetInstanceID())
 				    && scaleState != NORMAL && !isRevert) {
 					other.transform.GetComponent<BrickBehaviourScript>().YouShallNotPassAnimation();
 					isRevert = true;

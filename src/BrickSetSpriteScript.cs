@@ -18,7 +18,7 @@ public class BrickSetSpriteScript : MonoBehaviour {
 		// Worked example: "wall_notset" looks up Sprites/Levels/<loaded level>/wall. If no such
 		// resource exists, the passed sprite is used.
 		string name = sprite.name.Replace("_notset", string.Empty);
-		Sprite ownSprite = (Sprite)Resources.Load<Sprite>("Sprites/Levels/"+Application.loadedLevelName+"/" + name);
+		Sprite ownSprite = Resources.Load<Sprite>("Sprites/Levels/"+Application.loadedLevelName+"/" + name);
 		if (ownSprite != null) {
 			spriteRenderer.sprite = ownSprite;
 		}

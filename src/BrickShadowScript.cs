@@ -18,7 +18,7 @@ public class BrickShadowScript : MonoBehaviour {
 		// Worked example: "wall_notset" looks up the level's "wall_shadow". If it is missing, the
 		// sprite passed in is used unchanged.
 		string name = sprite.name.Replace("_notset", "_shadow");
-		Sprite ownSprite = (Sprite)Resources.Load<Sprite>("Sprites/Levels/"+Application.loadedLevelName+"/" + name);
+		Sprite ownSprite = Resources.Load<Sprite>("Sprites/Levels/"+Application.loadedLevelName+"/" + name);
 		if (ownSprite != null) {
 			spriteRenderer.sprite = ownSprite;
 		}

@@ -66,10 +66,10 @@ public class DragByMouse : MonoBehaviour {
                 }
                 else
                 {
-                    ((Rigidbody2D)dragObj.GetComponent(typeof(Rigidbody2D))).angularDrag = 0;
-                    ((Rigidbody2D)dragObj.GetComponent(typeof(Rigidbody2D))).angularVelocity = 0;
-                    ((Rigidbody2D)dragObj.GetComponent(typeof(Rigidbody2D))).rotation = 0;
-                    ((Rigidbody2D)dragObj.GetComponent(typeof(Rigidbody2D))).velocity = new Vector2(0, 0);
+                    dragObj.GetComponent<Rigidbody2D>().angularDrag = 0;
+                    dragObj.GetComponent<Rigidbody2D>().angularVelocity = 0;
+                    dragObj.GetComponent<Rigidbody2D>().rotation = 0;
+                    dragObj.GetComponent<Rigidbody2D>().velocity = new Vector2(0, 0);
                 }
 				}
 			}
@@ -79,11 +79,11 @@ public class DragByMouse : MonoBehaviour {
 				// where it was dropped. blockMove is reset for the next drag.
 				if (dragObj != null)
 				{
-					((Rigidbody2D)dragObj.GetComponent(typeof(Rigidbody2D))).angularDrag = 0;
-					((Rigidbody2D)dragObj.GetComponent(typeof(Rigidbody2D))).isKinematic = true;
-					((Rigidbody2D)dragObj.GetComponent(typeof(Rigidbody2D))).angularVelocity = 0;
-					((Rigidbody2D)dragObj.GetComponent(typeof(Rigidbody2D))).rotation = 0;
-                    ((Rigidbody2D)dragObj.GetComponent(typeof(Rigidbody2D))).velocity = new Vector2(0, 0);
+					dragObj.GetComponent<Rigidbody2D>().angularDrag = 0;
+					dragObj.GetComponent<Rigidbody2D>().isKinematic = true;
+					dragObj.GetComponent<Rigidbody2D>().angularVelocity = 0;
+					dragObj.GetComponent<Rigidbody2D>().rotation = 0;
+                    dragObj.GetComponent<Rigidbody2D>().velocity = new Vector2(0, 0);
 				}
 				dragObj = null;
 
@@ -117,7 +117,7 @@ public class DragByMouse : MonoBehaviour {
 
             if (dragObj != null)
             {
-                (dragObj.GetComponent(typeof(Rigidbody2D)) as Rigidbody2D).isKinematic = true;
+                dragObj.GetComponent<Rigidbody2D>().isKinematic = true;
 
                 Vector3 direction1 = (dragObj.position - collidedObj.position).normalized;
                 Vector3 direction2 = (Camera.main.WorldToScreenPoint(dragObj.position) - Input.mousePosition).normalized;

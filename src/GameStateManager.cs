@@ -79,7 +79,7 @@ public class GameStateManager : MonoBehaviour {
 
         // This is positive on screens narrower than 1.77. For example, 4:3 gives (1.77 - 1.333) *
         // 5 ≈ 2.18, 16:9 gives about 0, and wider screens give negative values.
-        cameraZoomEndFactor = (1.77f - ((float)Screen.width / (float)Screen.height)) * 5;
+        cameraZoomEndFactor = (1.77f - ((float)Screen.width / Screen.height)) * 5;
 
         isX2 = true;
 

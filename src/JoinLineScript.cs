@@ -158,10 +158,10 @@ public class JoinLineScript : MonoBehaviour
 		for(int i = 0; i < linePoints.Count - 1; i++) {
 			if(disabledSegmentsList.Contains(i) && disabledSegmentsList.IndexOf(i) >= 0) {
 				if (C.D) Debug.Log ("QQQQQQQQQQQQQQQQQQ JOINING LINE DISABLE JOIN LINE COLOR SEGMENT: " + i + " brick: " + this.transform.parent.name);
-				lineColors.Add(Color.Lerp(transparent, transparent, ( ((float)i) / (((float)linePoints.Count) - 1f))));
+				lineColors.Add(Color.Lerp(transparent, transparent, i / (linePoints.Count - 1f)));
 			} else {
 				if (C.D) Debug.Log ("QQQQQQQQQQQQQQQQQQ JOINING LINE ENABLE JOIN LINE COLOR SEGMENT: " + i + " brick: " + this.transform.parent.name);
-				lineColors.Add(Color.Lerp(usedColor,usedColor,( ((float)i) / (((float)linePoints.Count) - 1f))));
+				lineColors.Add(Color.Lerp(usedColor,usedColor,i / (linePoints.Count - 1f)));
 			}
 			
 		}

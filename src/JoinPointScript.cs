@@ -17,7 +17,7 @@ public class JoinPointScript : MonoBehaviour {
 	
 	// Use this for initialization
 	void Awake () {
-		joinLineScript = (JoinLineScript)transform.parent.GetComponent( typeof(JoinLineScript) );
+		joinLineScript = transform.parent.GetComponent<JoinLineScript>();
 		
 	}
 	
@@ -25,7 +25,7 @@ public class JoinPointScript : MonoBehaviour {
 
 		// Every instance writes this static mask. Raycasts in PerformJoinPointsCheck find nothing
 		// until some instance has run Start.
-		joinPointLayerMask = (LayerMask)(1 << LayerMask.NameToLayer( LAYER_NAME ));
+		joinPointLayerMask = 1 << LayerMask.NameToLayer( LAYER_NAME );
 	}
 	
 	// Update is called once per frame
@@ -60,7 +60,7 @@ public class JoinPointScript : MonoBehaviour {
 			if(hit[i].collider != null) {
 				
 				if ( ( !hit[i].collider.transform.GetInstanceID().Equals(this.transform.GetInstanceID())) ) {
-					JoinLineScript joinLineScriptOther = (JoinLineScript)hit[i].collider.transform.parent.GetComponent( typeof(JoinLineScript) );
+					JoinLineScript joinLineScriptOther = hit[i].collider.transform.parent.GetComponent<JoinLineScript>();
 					
 					
 					// Joins only points of the same colour on bricks of equal scale.
@@ -151,7 +151,7 @@ public class JoinPointScript : MonoBehaviour {
 			if(hit[i].collider != null) {
 				if(hit[i].collider.CompareTag(joinPointTag)) {
 					if ( ( !hit[i].collider.transform.GetInstanceID().Equals(this.transform.GetInstanceID())) ) {
-						JoinLineScript joinLineScriptOther = (JoinLineScript)hit[i].collider.transform.parent.GetComponent( typeof(JoinLineScript) );
+						JoinLineScript joinLineScriptOther = hit[i].collider.transform.parent.GetComponent<JoinLineScript>();
 						
 						
 						if(joinLineScriptOther.joinLineColor.eJoinLineColor == joinLineScript.joinLineColor.eJoinLineColor) {
@@ -170,9 +170,9 @@ public class JoinPointScript : MonoBehaviour {
 		
 		if(other.CompareTag(joinPointTag)) {
 			
-			if(C.D) Debug.Log("<<<<<<<<<<<<<<>>>>>>>>>>>>>> JOINPOINT EXIT TRIGGER WITH JOIN POINT AT POSITION " + this.transform.localPosition + " other.Name: " + other.name + " other.brick.name: " + other.transform.parent.transform.parent.name );
+			if(C.D) Debug.Log("<<<<<<<<<<<<<<>>>>>>>>>>>>>> JOINPOINT EXIT TRIGGER WITH JOIN POINT AT POSITION " + this.transform.localPosition + " other.Name: " + other.name + " other.brick.name: " + other.transform.parent.parent.name );
 
-			JoinLineScript joinLineScriptOther = (JoinLineScript)other.transform.parent.GetComponent( typeof(JoinLineScript) );
+			JoinLineScript joinLineScriptOther = other.transform.parent.GetComponent<JoinLineScript>();
 			
 			
 			if(joinLineScriptOther.joinLineColor.eJoinLineColor == joinLineScript.joinLineColor.eJoinLineColor) {

@@ -10,7 +10,7 @@ public class LineEditorDrawerContainer : MonoBehaviour {
 		mls = new MovementLineScript[transform.childCount];
 		int index = 0;
 		foreach (Transform child in transform) {
-			mls[index] = (MovementLineScript) child.GetComponent("MovementLineScript");
+			mls[index] = child.GetComponent<MovementLineScript>();
 			index++;
 		}
 	}

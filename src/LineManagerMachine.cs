@@ -130,7 +130,7 @@ public class LineManagerMachine : MonoBehaviour {
     /// </summary>
     public void TweenedSomeValue(float val){
     	Color32 c = lines[0].color;
-		c = (Color32) new Color(((Color)c).r, ((Color)c).g, ((Color)c).b, val);
+		c = new Color(((Color)c).r, ((Color)c).g, ((Color)c).b, val);
     	for(int i=0; i<lines.Count; i++){
 	    	if(lines[i] != null && lines[i].active){
 				lines[i].SetColor(c);
@@ -138,13 +138,13 @@ public class LineManagerMachine : MonoBehaviour {
 		}
 		
 		if(animatedLines != null && animatedLines.Count > 0){
-			Color32 animatedColor = (Color32) Color.blue;
+			Color32 animatedColor = Color.blue;
 			if(animatedLines.Count > 0){
 				animatedColor = animatedLines[0].GetColor(0);
 				animatedColor.a = (byte) (val * 255);
 			}
 			Color32 c1 = animatedLines[0].color;
-			c1 = (Color32) new Color(((Color)c1).r, ((Color)c1).g, ((Color)c1).b, val);
+			c1 = new Color(((Color)c1).r, ((Color)c1).g, ((Color)c1).b, val);
 			
 			for(int i=0; i<animatedLines.Count; i++){
 				if(animatedLines[i] != null && animatedLines[i].active){

@@ -59,7 +59,7 @@ public class LinePointScript : MonoBehaviour {
 	/// </summary>
 	void Awake(){
 		Transform noNameGO = InstantiateLinePointGO(linePointPrefab);
-		spriteRenderer = (SpriteRenderer) noNameGO.GetComponent(typeof(SpriteRenderer));
+		spriteRenderer = noNameGO.GetComponent<SpriteRenderer>();
 		lineActivatorColor = new LineActivatorColor( eLineActivatorColor );
 	}
 
@@ -72,18 +72,18 @@ public class LinePointScript : MonoBehaviour {
 		// feature owns rotatorSpriteRenderer.
 		if(isRotator){
 			Transform noNameRotatorGO = InstantiateFeatureGO(featureRotatorPrefab);
-			rotatorSpriteRenderer = noNameRotatorGO.gameObject.GetComponent<SpriteRenderer>();
+			rotatorSpriteRenderer = noNameRotatorGO.GetComponent<SpriteRenderer>();
 		}
 		if(isMirrorHorizontal){
 			Transform noNameRotatorGO = InstantiateFeatureGO(featureMirrorHorizontalPrefab);
-			rotatorSpriteRenderer = noNameRotatorGO.gameObject.GetComponent<SpriteRenderer>();
+			rotatorSpriteRenderer = noNameRotatorGO.GetComponent<SpriteRenderer>();
 		}
 		if(isMirrorVertical){
 			// Vertical mirrors reuse the horizontal prefab, so it must have a SetVertical
 			// receiver.
 			Transform noNameRotatorGO = InstantiateFeatureGO(featureMirrorHorizontalPrefab);
 			noNameRotatorGO.SendMessage("SetVertical");
-			rotatorSpriteRenderer = noNameRotatorGO.gameObject.GetComponent<SpriteRenderer>();
+			rotatorSpriteRenderer = noNameRotatorGO.GetComponent<SpriteRenderer>();
 		}
 		if(isScaler){
 			GameObject scalerPoint = InstantiateFeatureGO(featureScalerPrefab).gameObject;

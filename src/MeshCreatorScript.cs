@@ -7,7 +7,7 @@ public class MeshCreatorScript : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 		// Expects the parent to carry a PolygonCollider2D; only its first path is used.
-		polygColParent = (PolygonCollider2D)transform.parent.GetComponent ("PolygonCollider2D");
+		polygColParent = transform.parent.GetComponent<PolygonCollider2D>();
 
 		foreach(Vector2 point in polygColParent.GetPath (0))
 		{

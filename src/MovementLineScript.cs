@@ -290,7 +290,7 @@ public class MovementLineScript : MonoBehaviour
             targetPoint = FindTargetPoint(brickToMove);
         }
         if (targetPoint != null) {
-            mDirectionToMove = (((BrickBehaviourScript)brickToMove.GetComponent(typeof(BrickBehaviourScript))).centerPointToMove.position - targetPoint.transform.position).normalized;
+            mDirectionToMove = (brickToMove.GetComponent<BrickBehaviourScript>().centerPointToMove.position - targetPoint.transform.position).normalized;
             foundRay = true;
         }
         return foundRay;
@@ -310,17 +310,17 @@ public class MovementLineScript : MonoBehaviour
         Vector2 vec2 = transform.TransformDirection(pointA.transform.position - pointB.transform.position);
         vec2 = vec2.normalized;
 
-        Vector3 dirBrock2MousePos = Camera.main.ScreenToWorldPoint(Input.mousePosition) - ((BrickBehaviourScript)brickToMove.GetComponent(typeof(BrickBehaviourScript))).centerPointToMove.position;
+        Vector3 dirBrock2MousePos = Camera.main.ScreenToWorldPoint(Input.mousePosition) - brickToMove.GetComponent<BrickBehaviourScript>().centerPointToMove.position;
 
         // Example: a dot of 0.04 rounds to 0.0, so a drag almost at right angles to the line
         // selects no end.
         float angleBrick2MousePos = Mathf.Round(Vector2.Dot(vec2, ((Vector2)dirBrock2MousePos).normalized) * 10) / 10;
 
-        Vector3 dirBrick2PointA = pointA.transform.position - ((BrickBehaviourScript)brickToMove.GetComponent(typeof(BrickBehaviourScript))).centerPointToMove.position;
+        Vector3 dirBrick2PointA = pointA.transform.position - brickToMove.GetComponent<BrickBehaviourScript>().centerPointToMove.position;
 
         float angleBrick2PointA = Mathf.Round(Vector2.Dot(vec2, dirBrick2PointA.normalized) * 10) / 10;
 
-        Vector3 dirBrick2PointB = pointB.transform.position - ((BrickBehaviourScript)brickToMove.GetComponent(typeof(BrickBehaviourScript))).centerPointToMove.position;
+        Vector3 dirBrick2PointB = pointB.transform.position - brickToMove.GetComponent<BrickBehaviourScript>().centerPointToMove.position;
         float angleBrick2PointB = Mathf.Round(Vector2.Dot(vec2, dirBrick2PointB.normalized) * 10) / 10;
 
         bool madeOrLeg = false;
@@ -354,7 +354,7 @@ public class MovementLineScript : MonoBehaviour
         var tmpTargetPoint = targetPoint;
         targetPoint = originPoint;
         originPoint = tmpTargetPoint;
-        ((Rigidbody2D)mBrickToMove.GetComponent(typeof(Rigidbody2D))).isKinematic = false;
+        mBrickToMove.GetComponent<Rigidbody2D>().isKinematic = false;
         MoveTowardTargetPoint(mBrickToMove, mMmousePositionOnMouseUp, true);
     }
 
@@ -426,10 +426,10 @@ public class MovementLineScript : MonoBehaviour
             distanceToReachInSeconds = hit2.distance;
         }
 
-        Vector3 newVelocity2 = (ray2.GetPoint(distanceToReachInSeconds) - ((BrickBehaviourScript)brickToMove.GetComponent(typeof(BrickBehaviourScript))).centerPointToMove.position) * speed;
+        Vector3 newVelocity2 = (ray2.GetPoint(distanceToReachInSeconds) - brickToMove.GetComponent<BrickBehaviourScript>().centerPointToMove.position) * speed;
 
-        ((Rigidbody2D)brickToMove.GetComponent(typeof(Rigidbody2D))).angularDrag = 0f;
-        ((Rigidbody2D)brickToMove.GetComponent(typeof(Rigidbody2D))).angularVelocity = 0f;
+        brickToMove.GetComponent<Rigidbody2D>().angularDrag = 0f;
+        brickToMove.GetComponent<Rigidbody2D>().angularVelocity = 0f;
 
         newVelocity2.z = 0f;
 
@@ -453,8 +453,8 @@ public class MovementLineScript : MonoBehaviour
             mOldVelocity = newVelocity;
         }
         
-        if (!((Rigidbody2D)brickToMove.GetComponent(typeof(Rigidbody2D))).isKinematic) {
-            ((Rigidbody2D)brickToMove.GetComponent(typeof(Rigidbody2D))).velocity = newVelocity;
+        if (!brickToMove.GetComponent<Rigidbody2D>().isKinematic) {
+            brickToMove.GetComponent<Rigidbody2D>().velocity = newVelocity;
             returnValue = true;
         }
 
@@ -473,14 +473,14 @@ public class MovementLineScript : MonoBehaviour
     /// </summary>
     public void StopBrickMovement(Transform targetPointToStop, Transform brickToMove) {
         if (brickToMove != null) {
-            ((Rigidbody2D)brickToMove.GetComponent(typeof(Rigidbody2D))).velocity = Vector2.zero;
-            ((Rigidbody2D)brickToMove.GetComponent(typeof(Rigidbody2D))).isKinematic = true;
+            brickToMove.GetComponent<Rigidbody2D>().velocity = Vector2.zero;
+            brickToMove.GetComponent<Rigidbody2D>().isKinematic = true;
 
             if (targetPointToStop == null) {
                 targetPointToStop = targetPoint.transform;
             }
 
-            var brickScript = (BrickBehaviourScript)brickToMove.GetComponent(typeof(BrickBehaviourScript));
+            var brickScript = brickToMove.GetComponent<BrickBehaviourScript>();
             if (brickScript.IsGroupParentScript()) {
 
                 Vector3 targetPosition = brickScript.centerPointToMove.position;

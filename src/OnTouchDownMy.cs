@@ -166,7 +166,7 @@ public class OnTouchDownMy : MonoBehaviour {
 					if(selectedBrick != null){
 						brickTeleportManager.TeleportsToActiveState(teleportTarget);
 						teleportTarget.GetComponent<TeleportPointScript>().HighlightPotentialTarget();
-						selectedBrick.transform.gameObject.SendMessage(resetPossibleMoveSelectionMsg);
+						selectedBrick.gameObject.SendMessage(resetPossibleMoveSelectionMsg);
 					}
 					
 					lastTeleportTarget = teleportTarget;
@@ -432,7 +432,7 @@ public class OnTouchDownMy : MonoBehaviour {
 							// tap.
 							if(hits[i].transform == selectedBrick && Time.time - temps > longClickTime) {
 								
-								selectedBrick.transform.gameObject.SendMessage( touchCanceledMsg, true );
+								selectedBrick.gameObject.SendMessage( touchCanceledMsg, true );
 								
 								if(C.D){
 									Debug.Log("MOUSE ENDED RAYCAST HIT OnLongClick temps: " + (Time.time - temps));	
@@ -450,9 +450,9 @@ public class OnTouchDownMy : MonoBehaviour {
 								
 								// In teleport mode the cancel message gets false, elsewhere true.
 								if(BrickTeleportManager.instance.IsTeleportingMode()){
-									selectedBrick.transform.gameObject.SendMessage( touchCanceledMsg, false );
+									selectedBrick.gameObject.SendMessage( touchCanceledMsg, false );
 								} else {
-									selectedBrick.transform.gameObject.SendMessage( touchCanceledMsg, true );
+									selectedBrick.gameObject.SendMessage( touchCanceledMsg, true );
 								}
 								
 								StartCoroutine(singleOrDouble(selectedBrick));
@@ -531,9 +531,9 @@ public class OnTouchDownMy : MonoBehaviour {
 				touchedTransform.gameObject.SendMessage( onDoubleClickMsg, foundBrickMousePosition );
 				
 				if(BrickTeleportManager.instance.IsTeleportingMode()){
-					touchedTransform.transform.gameObject.SendMessage( touchCanceledMsg, false );
+					touchedTransform.gameObject.SendMessage( touchCanceledMsg, false );
 				} else {
-					touchedTransform.transform.gameObject.SendMessage( touchCanceledMsg, true );
+					touchedTransform.gameObject.SendMessage( touchCanceledMsg, true );
 				}
 			}
 			
@@ -550,7 +550,7 @@ public class OnTouchDownMy : MonoBehaviour {
 				
 				touchedTransform.gameObject.SendMessage( onShortClickMsg );
 				touchedTransform.gameObject.SendMessage( onRealDoubleClickMsg, foundBrickMousePosition );
-				touchedTransform.transform.gameObject.SendMessage( touchCanceledMsg, true );
+				touchedTransform.gameObject.SendMessage( touchCanceledMsg, true );
 			}
 			
 			if( C.D ){

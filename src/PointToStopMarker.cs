@@ -60,10 +60,10 @@ public class PointToStopMarker : MonoBehaviour
     }
 
     private void SetBrickOnLinePointColor() {
-        ((SpriteRenderer)transform.GetComponent(typeof(SpriteRenderer))).color = ColorConfigScript.instance.theme.colorConfig.pointToStop;
+        transform.GetComponent<SpriteRenderer>().color = ColorConfigScript.instance.theme.colorConfig.pointToStop;
     }
 
     private void SetNormalPointColor() {
-        ((SpriteRenderer)transform.GetComponent(typeof(SpriteRenderer))).color = ColorConfigScript.instance.theme.colorConfig.pointToStop;
+        transform.GetComponent<SpriteRenderer>().color = ColorConfigScript.instance.theme.colorConfig.pointToStop;
     }
 }

@@ -6,7 +6,7 @@ public class TestScript : MonoBehaviour {
 	void Start () 
 	{
 		// The loops below only read the sprite's mesh arrays and change nothing.
-		Sprite currentSprite = (transform.GetComponent ("SpriteRenderer") as SpriteRenderer).sprite;
+		Sprite currentSprite = transform.GetComponent<SpriteRenderer>().sprite;
 
 		foreach (var vertice in currentSprite.vertices) 
 		{
