@@ -108,9 +108,9 @@ public class BrickScaler : MonoBehaviour {
 				// stays in the easing branch until it reaches 0.95.
 				scaleTime = 0.5f;
 				timeCumulated = 0;
-				Vector3 originLocalscale = targetGO.transform.position;
+				Vector3 originPosition = targetGO.transform.position;
 				Vector3 pivotPosition = pivotGO.transform.position;
-				Vector3 deltaField = originLocalscale - pivotPosition;
+				Vector3 deltaField = originPosition - pivotPosition;
 				// Worked example: a brick at (2,0) with its pivot at (1,0) grows to end at (3,0);
 				// shrinking it instead gives (1.5,0).
 				Vector3 finalPos = deltaField*growScaleFactor+pivotPosition;
@@ -124,10 +124,10 @@ public class BrickScaler : MonoBehaviour {
 				// 0.55.
 				scaleTime = 1f;
 				timeCumulated = 0;
-				Vector3 originLocalscale = targetGO.transform.position;
+				Vector3 originPosition = targetGO.transform.position;
 				Vector3 pivotPosition = pivotGO.transform.position;
 				Vector3 endScale = targetGO.transform.localScale * shrinkTargetScale;
-				Vector3 deltaField = originLocalscale - pivotPosition;
+				Vector3 deltaField = originPosition - pivotPosition;
 				Vector3 finalPos = deltaField*shrinkTargetScale+pivotPosition;
 				finalPosition = finalPos;
 				// Update collider
@@ -139,10 +139,10 @@ public class BrickScaler : MonoBehaviour {
 	IEnumerator StartShrink() {
 		yield return new WaitForSeconds (2f);
 		
-		Vector3 originLocalscale = targetGO.transform.position;
+		Vector3 originPosition = targetGO.transform.position;
 		Vector3 pivotPosition = pivotGO.transform.position;
 		Vector3 endScale = targetGO.transform.localScale * shrinkTargetScale;
-		Vector3 deltaField = originLocalscale - pivotPosition;
+		Vector3 deltaField = originPosition - pivotPosition;
 		Vector3 finalPos = deltaField*shrinkTargetScale+pivotPosition;
 		targetGO.transform.localScale = endScale;
 		targetGO.transform.position = finalPos;
@@ -150,7 +150,7 @@ public class BrickScaler : MonoBehaviour {
 
 	private void Update() {
 		if (scaleState == SHRINK) {
-			Vector3 originLocalscale = targetGO.transform.position;
+			Vector3 originPosition = targetGO.transform.position;
 			Vector3 pivotPosition = pivotGO.transform.position;
 			// newScale is an absolute eased scale. Dividing by lastScale gives the factor to apply
 			// to both the scale and the offset from the pivot, so the brick stays anchored at the
@@ -161,7 +161,7 @@ public class BrickScaler : MonoBehaviour {
 			if (scaleTime > 0.55f) {
 				Vector3 endScale = targetGO.transform.localScale * calcScale;
 				scaleTime = endScale.x;
-				Vector3 deltaField = originLocalscale - pivotPosition;
+				Vector3 deltaField = originPosition - pivotPosition;
 				Vector3 finalPos = deltaField*calcScale+pivotPosition;
 				targetGO.transform.localScale = endScale;
 				targetGO.transform.position = finalPos;
@@ -171,7 +171,7 @@ public class BrickScaler : MonoBehaviour {
 				// IsScaleShrinkTarget valid.
 				scaleTime = 0f;
 				Vector3 endScale = new Vector3(shrinkTargetScale, shrinkTargetScale, shrinkTargetScale);
-				Vector3 deltaField = originLocalscale - pivotPosition;
+				Vector3 deltaField = originPosition - pivotPosition;
 				Vector3 finalPos = deltaField*scaleTime+pivotPosition;
 				targetGO.transform.localScale = endScale;
 				// A reverted move returns to the click-time position; otherwise the brick goes to
@@ -200,7 +200,7 @@ public class BrickScaler : MonoBehaviour {
 			}
 		}
 		if (scaleState == GROW) {
-			Vector3 originLocalscale = targetGO.transform.position;
+			Vector3 originPosition = targetGO.transform.position;
 			Vector3 pivotPosition = pivotGO.transform.position;
 			
 			float newScale = Easing.easeInOutBack(shrinkTargetScale, growTargetScale, timeCumulated);
@@ -210,7 +210,7 @@ public class BrickScaler : MonoBehaviour {
 			if (scaleTime < 0.95f) {
 				Vector3 endScale = targetGO.transform.localScale * calcScale;
 				scaleTime = endScale.x;
-				Vector3 deltaField = originLocalscale - pivotPosition;
+				Vector3 deltaField = originPosition - pivotPosition;
 				Vector3 finalPos = deltaField*calcScale+pivotPosition;
 				targetGO.transform.localScale = endScale;
 				targetGO.transform.position = finalPos;
@@ -219,7 +219,7 @@ public class BrickScaler : MonoBehaviour {
 				scaleTime = 0f;
 				// The final snap to exactly 1 mirrors the shrink end.
 				Vector3 endScale = new Vector3(growTargetScale, growTargetScale, growTargetScale);
-				Vector3 deltaField = originLocalscale - pivotPosition;
+				Vector3 deltaField = originPosition - pivotPosition;
 				targetGO.transform.localScale = endScale;
 				if(isRevert) {
 					targetGO.transform.position = revertToPosition;

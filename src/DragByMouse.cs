@@ -39,8 +39,6 @@ public class DragByMouse : MonoBehaviour {
 			
 			pos = Input.mousePosition;
 			Ray ray = Camera.main.ScreenPointToRay (pos);
-			Vector3 newOrigin = new Vector3(ray.origin.x, ray.origin.y, ray.origin.z);
-            ray.origin = newOrigin;
                 
 				// The target is picked once per press. The first hit with a rigidbody stays the
 				// drag target until the button is released.

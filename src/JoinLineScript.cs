@@ -383,11 +383,11 @@ public class JoinLineScript : MonoBehaviour
 				// brick cover segment 2.
 				foreach(Vector2 lp in linePoints) {
 					
-					Vector3 screenPos = lp;
+					Vector3 roundedPoint = lp;
 					
-					screenPos = MovementLineScript.RoundVectorToOneDecimal(screenPos);
+					roundedPoint = MovementLineScript.RoundVectorToOneDecimal(roundedPoint);
 					
-					KeyValuePair<int,Vector3> keyValuePairLookup = new  KeyValuePair<int, Vector3>(brickId, screenPos);
+					KeyValuePair<int,Vector3> keyValuePairLookup = new  KeyValuePair<int, Vector3>(brickId, roundedPoint);
 					if (linePointRemoved.Contains ( keyValuePairLookup  )) {
 						
 						// Stops duplicate indices, which would inflate the count used by

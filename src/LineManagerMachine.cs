@@ -115,7 +115,7 @@ public class LineManagerMachine : MonoBehaviour {
 			if(fadeOutAlpha > 0.0f){
 				// Alpha drops by 1.5 per second, so from 1 it reaches zero in about 0.67 s; the
 				// last value passed can be slightly below zero.
-				fadeOutAlpha = fadeOutAlpha -= Time.deltaTime * 1.5f;
+				fadeOutAlpha -= Time.deltaTime * 1.5f;
 				TweenedSomeValue(fadeOutAlpha);
 			}
 			else{

@@ -58,8 +58,8 @@ public class LinePointScript : MonoBehaviour {
 	/// renderer is switched off in Start.
 	/// </summary>
 	void Awake(){
-		Transform noNameGO = InstantiateLinePointGO(linePointPrefab);
-		spriteRenderer = noNameGO.GetComponent<SpriteRenderer>();
+		Transform linePointGO = InstantiateLinePointGO(linePointPrefab);
+		spriteRenderer = linePointGO.GetComponent<SpriteRenderer>();
 		lineActivatorColor = new LineActivatorColor( eLineActivatorColor );
 	}
 
@@ -71,19 +71,19 @@ public class LinePointScript : MonoBehaviour {
 		// The feature flags are checked independently; if several are set, the last created
 		// feature owns rotatorSpriteRenderer.
 		if(isRotator){
-			Transform noNameRotatorGO = InstantiateFeatureGO(featureRotatorPrefab);
-			rotatorSpriteRenderer = noNameRotatorGO.GetComponent<SpriteRenderer>();
+			Transform featureGO = InstantiateFeatureGO(featureRotatorPrefab);
+			rotatorSpriteRenderer = featureGO.GetComponent<SpriteRenderer>();
 		}
 		if(isMirrorHorizontal){
-			Transform noNameRotatorGO = InstantiateFeatureGO(featureMirrorHorizontalPrefab);
-			rotatorSpriteRenderer = noNameRotatorGO.GetComponent<SpriteRenderer>();
+			Transform featureGO = InstantiateFeatureGO(featureMirrorHorizontalPrefab);
+			rotatorSpriteRenderer = featureGO.GetComponent<SpriteRenderer>();
 		}
 		if(isMirrorVertical){
 			// Vertical mirrors reuse the horizontal prefab, so it must have a SetVertical
 			// receiver.
-			Transform noNameRotatorGO = InstantiateFeatureGO(featureMirrorHorizontalPrefab);
-			noNameRotatorGO.SendMessage("SetVertical");
-			rotatorSpriteRenderer = noNameRotatorGO.GetComponent<SpriteRenderer>();
+			Transform featureGO = InstantiateFeatureGO(featureMirrorHorizontalPrefab);
+			featureGO.SendMessage("SetVertical");
+			rotatorSpriteRenderer = featureGO.GetComponent<SpriteRenderer>();
 		}
 		if(isScaler){
 			GameObject scalerPoint = InstantiateFeatureGO(featureScalerPrefab).gameObject;
@@ -130,13 +130,13 @@ public class LinePointScript : MonoBehaviour {
 	}
 	
 	private Transform InstantiateLinePointGO(Transform prefab){
-		Transform noNameGO = Instantiate(prefab, Vector2.zero, Quaternion.identity) as Transform;
+		Transform linePointGO = Instantiate(prefab, Vector2.zero, Quaternion.identity) as Transform;
 		// Strips "(Clone)" so the child keeps the prefab's name.
-		noNameGO.gameObject.name = noNameGO.gameObject.name.Replace("(Clone)", string.Empty);
-		noNameGO.parent = transform;
-		noNameGO.localPosition = Vector2.zero;
-		noNameGO.localScale = noNameGO.localScale * GameStateManager.instance.cameraRatioFeatures;
-		return noNameGO;
+		linePointGO.gameObject.name = linePointGO.gameObject.name.Replace("(Clone)", string.Empty);
+		linePointGO.parent = transform;
+		linePointGO.localPosition = Vector2.zero;
+		linePointGO.localScale = linePointGO.localScale * GameStateManager.instance.cameraRatioFeatures;
+		return linePointGO;
 	}
 	
 	/// <summary>
@@ -144,12 +144,12 @@ public class LinePointScript : MonoBehaviour {
 	/// GlobalFeatureManager.
 	/// </summary>
 	private Transform InstantiateFeatureGO(Transform prefab){
-		Transform noNameGO = Instantiate(prefab, Vector2.zero, Quaternion.identity) as Transform;
-		noNameGO.gameObject.name = noNameGO.gameObject.name.Replace("(Clone)", string.Empty);
-		noNameGO.parent = transform;
-		noNameGO.localPosition = Vector2.zero;
-		GlobalFeatureManager.instance.AddFeatureToList(noNameGO.gameObject);
-		return noNameGO;
+		Transform featureGO = Instantiate(prefab, Vector2.zero, Quaternion.identity) as Transform;
+		featureGO.gameObject.name = featureGO.gameObject.name.Replace("(Clone)", string.Empty);
+		featureGO.parent = transform;
+		featureGO.localPosition = Vector2.zero;
+		GlobalFeatureManager.instance.AddFeatureToList(featureGO.gameObject);
+		return featureGO;
 	}
 	
 	/// <summary>

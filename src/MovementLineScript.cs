@@ -270,10 +270,10 @@ public class MovementLineScript : MonoBehaviour
     }
 
     /// <summary>
-    /// Law of cosines for the angle at c between p0 and p1, in radians despite the name; only x and
+    /// Law of cosines for the angle at c between p0 and p1, in radians; only x and
     /// y are used. Example: c at (0,0), p0 (1,0), p1 (0,1) gives a=b=1, d=√2, acos(0) = π/2.
     /// </summary>
-    private float AngleFrom3PointsInDegrees(Vector3 p0, Vector3 p1, Vector3 c) {
+    private float AngleFrom3PointsInRadians(Vector3 p0, Vector3 p1, Vector3 c) {
         var a = Mathf.Sqrt(Mathf.Pow((c.x - p0.x), 2) + Mathf.Pow((c.y - p0.y), 2));
         var b = Mathf.Sqrt(Mathf.Pow((c.x - p1.x), 2) + Mathf.Pow((c.y - p1.y), 2));
         var d = Mathf.Sqrt(Mathf.Pow((p1.x - p0.x), 2) + Mathf.Pow((p1.y - p0.y), 2));
@@ -307,37 +307,37 @@ public class MovementLineScript : MonoBehaviour
             mOriginMousePosition = Input.mousePosition;
         }
 
-        Vector2 vec2 = transform.TransformDirection(pointA.transform.position - pointB.transform.position);
-        vec2 = vec2.normalized;
+        Vector2 lineDirection = transform.TransformDirection(pointA.transform.position - pointB.transform.position);
+        lineDirection = lineDirection.normalized;
 
         Vector3 dirBrock2MousePos = Camera.main.ScreenToWorldPoint(Input.mousePosition) - brickToMove.GetComponent<BrickBehaviourScript>().centerPointToMove.position;
 
         // Example: a dot of 0.04 rounds to 0.0, so a drag almost at right angles to the line
         // selects no end.
-        float angleBrick2MousePos = Mathf.Round(Vector2.Dot(vec2, ((Vector2)dirBrock2MousePos).normalized) * 10) / 10;
+        float angleBrick2MousePos = Mathf.Round(Vector2.Dot(lineDirection, ((Vector2)dirBrock2MousePos).normalized) * 10) / 10;
 
         Vector3 dirBrick2PointA = pointA.transform.position - brickToMove.GetComponent<BrickBehaviourScript>().centerPointToMove.position;
 
-        float angleBrick2PointA = Mathf.Round(Vector2.Dot(vec2, dirBrick2PointA.normalized) * 10) / 10;
+        float angleBrick2PointA = Mathf.Round(Vector2.Dot(lineDirection, dirBrick2PointA.normalized) * 10) / 10;
 
         Vector3 dirBrick2PointB = pointB.transform.position - brickToMove.GetComponent<BrickBehaviourScript>().centerPointToMove.position;
-        float angleBrick2PointB = Mathf.Round(Vector2.Dot(vec2, dirBrick2PointB.normalized) * 10) / 10;
+        float angleBrick2PointB = Mathf.Round(Vector2.Dot(lineDirection, dirBrick2PointB.normalized) * 10) / 10;
 
-        bool madeOrLeg = false;
+        bool isTargetFound = false;
         if ((angleBrick2MousePos > 0f && angleBrick2PointA > 0) || (angleBrick2MousePos < 0f && angleBrick2PointA < 0)) {
             targetPoint = pointA;
             originPoint = pointB;
-            madeOrLeg = true;
+            isTargetFound = true;
         } else if ((angleBrick2MousePos < 0 && angleBrick2PointB < 0) || (angleBrick2MousePos > 0 && angleBrick2PointB > 0)) {
             targetPoint = pointB;
             originPoint = pointA;
-            madeOrLeg = true;
+            isTargetFound = true;
         }
 
         // When both ends lie on the same side of the brick and neither branch matched, the target
         // is cleared so no movement starts.
         if (angleBrick2PointA > 0 && angleBrick2PointB > 0 || angleBrick2PointA < 0 && angleBrick2PointB < 0) {
-            if (!madeOrLeg) {
+            if (!isTargetFound) {
                 targetPoint = null;
                 originPoint = null;
             }
@@ -417,28 +417,28 @@ public class MovementLineScript : MonoBehaviour
             return false;
         }
 
-        var distanceToReachInSeconds = 0f;
+        var hitDistance = 0f;
         // The hit distance is used only as how far along the ray to take the point; with no
         // rigidbody hit, the ray origin is used.
-        Ray ray2 = Camera.main.ScreenPointToRay(mousePositionOnMouseUp);
-        RaycastHit2D hit2 = Physics2D.Raycast(ray2.origin, ray2.direction);
-        if (hit2.rigidbody) {
-            distanceToReachInSeconds = hit2.distance;
+        Ray ray = Camera.main.ScreenPointToRay(mousePositionOnMouseUp);
+        RaycastHit2D hit = Physics2D.Raycast(ray.origin, ray.direction);
+        if (hit.rigidbody) {
+            hitDistance = hit.distance;
         }
 
-        Vector3 newVelocity2 = (ray2.GetPoint(distanceToReachInSeconds) - brickToMove.GetComponent<BrickBehaviourScript>().centerPointToMove.position) * speed;
+        Vector3 velocityToMouse = (ray.GetPoint(hitDistance) - brickToMove.GetComponent<BrickBehaviourScript>().centerPointToMove.position) * speed;
 
         brickToMove.GetComponent<Rigidbody2D>().angularDrag = 0f;
         brickToMove.GetComponent<Rigidbody2D>().angularVelocity = 0f;
 
-        newVelocity2.z = 0f;
+        velocityToMouse.z = 0f;
 
         // Caps the speed. Example: magnitude 280 with maxSpeed 140 scales the vector by 0.5.
-        if (newVelocity2.magnitude > maxSpeed) {
-            newVelocity2 *= maxSpeed / newVelocity2.magnitude;
+        if (velocityToMouse.magnitude > maxSpeed) {
+            velocityToMouse *= maxSpeed / velocityToMouse.magnitude;
         }
 
-        var DistanceToReach = newVelocity2.magnitude;
+        var DistanceToReach = velocityToMouse.magnitude;
 
         // Only the size of the mouse offset is kept; the direction always follows the line.
         newVelocity = -mDirectionToMove * DistanceToReach;

@@ -158,7 +158,7 @@ public class TargetArtScript : MonoBehaviour {
 		// scale.
 		if(GameStateManager.instance.isX2)
 		{
-			var spriteName = sprite.name.Replace(sprite.name, sprite.name + "_2");
+			var spriteName = sprite.name + "_2";
 			Sprite spt = Resources.Load<Sprite>
 				("Sprites/Levels/" + Application.loadedLevelName + "/" + spriteName);
 			if(spt != null)

@@ -69,12 +69,12 @@ public class UIBackgroundColorScript : MonoBehaviour
 	{
 		// Only pixel (0,0) is set and the sprite rect covers just that pixel, so the second row is
 		// never shown.
-		var Tex2D = new Texture2D(1, 2,TextureFormat.ARGB32,false);
-		Tex2D.SetPixel(0,0,ColorConfigScript.instance.theme.colorConfig.background);
-		Tex2D.Apply();
+		var texture = new Texture2D(1, 2,TextureFormat.ARGB32,false);
+		texture.SetPixel(0,0,ColorConfigScript.instance.theme.colorConfig.background);
+		texture.Apply();
 
 		// One pixel per unit makes the sprite one world unit wide before scaling.
-		Sprite s = Sprite.Create(Tex2D,new Rect(0,0,1,1),new Vector2(0.5f,0.5f),1);
+		Sprite s = Sprite.Create(texture,new Rect(0,0,1,1),new Vector2(0.5f,0.5f),1);
 		GetComponentInChildren<SpriteRenderer>().sprite = s;
 	}
 }

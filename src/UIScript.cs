@@ -235,10 +235,10 @@ public class UIScript : MonoBehaviour
 
         } else
         {
-            GameObject background = GameObject.Find("Button Menu");
-            if (background != null)
+            GameObject menuButtonObject = GameObject.Find("Button Menu");
+            if (menuButtonObject != null)
             {
-                buttonMenu = background.transform;
+                buttonMenu = menuButtonObject.transform;
                 HideMenuButton();
             }
         }
