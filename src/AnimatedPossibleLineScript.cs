@@ -187,7 +187,7 @@ public class AnimatedPossibleLineScript : MonoBehaviour
             // Puts the line on the PulseLine layer at order 10 so it renders above lines on
             // Default.
             myAnimatedLine.rectTransform.GetComponent<MeshRenderer>().sortingOrder = 10;
-            myAnimatedLine.rectTransform.GetComponent<MeshRenderer>().sortingLayerName = "PulseLine";
+            myAnimatedLine.rectTransform.GetComponent<MeshRenderer>().sortingLayerName = sortingLayerNamePulse;
             myAnimatedLine.Draw3D();
         }
     }
@@ -200,7 +200,7 @@ public class AnimatedPossibleLineScript : MonoBehaviour
             if (drawLine)
             {
                 myAnimatedLine.rectTransform.GetComponent<MeshRenderer>().sortingOrder = 0;
-                myAnimatedLine.rectTransform.GetComponent<MeshRenderer>().sortingLayerName = "Default";
+                myAnimatedLine.rectTransform.GetComponent<MeshRenderer>().sortingLayerName = sortingLayerNameDefault;
                 myAnimatedLine.Draw3D();
             }
         }

@@ -85,7 +85,7 @@ public class GameStateManager : MonoBehaviour {
 
         // Every object tagged "Brick" must carry BrickBehaviourScript, because each entry is
         // dereferenced later.
-        GameObject[] bricksObj = GameObject.FindGameObjectsWithTag("Brick");
+        GameObject[] bricksObj = GameObject.FindGameObjectsWithTag(BrickBehaviourScript.TAG);
         bricks = new BrickBehaviourScript[bricksObj.Length];
         for (int i = 0; i < bricksObj.Length; i++)
         {

@@ -99,7 +99,7 @@ public class LevelFaderCanvasGroupFader : MonoBehaviour
 
 		// Bricks are collected once here and later receive GrowPossibleLines when the fade-out
 		// ends.
-		bricks = GameObject.FindGameObjectsWithTag ("Brick");
+		bricks = GameObject.FindGameObjectsWithTag(BrickBehaviourScript.TAG);
 
 		for (var i = 0; i < bricks.Length; i++) 
 		{

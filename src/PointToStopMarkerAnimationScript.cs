@@ -19,7 +19,7 @@ public class PointToStopMarkerAnimationScript : MonoBehaviour {
         spriteRenderer = GetComponent<SpriteRenderer>();
         animator = GetComponent<Animator>();
 
-        transform.localScale = new Vector3(0.1f, 0.1f, 0.1f);
+        transform.localScale = new Vector3(FeatureConfig.pointToStopMarkerScaleFrom, FeatureConfig.pointToStopMarkerScaleFrom, FeatureConfig.pointToStopMarkerScaleFrom);
 
         // Grows from 0.1 to 2.5 times the camera ratio in 0.6 s.
         transform.DOScale(rotatorScale * GameStateManager.instance.cameraRatioFeatures, 0.6f).SetEase(Ease.OutBack);
